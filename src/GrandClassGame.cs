@@ -49,6 +49,9 @@ namespace GrandClassMelee
 
         // The Game's Main Spritebatch.
         SpriteBatch spriteBatch;
+
+        // Counts the frames drawn each second.
+        FPSCounter fpsCounter = new FPSCounter();
         #endregion
 
         #region Constructor / LoadContent
@@ -152,6 +155,8 @@ namespace GrandClassMelee
         {
             // Call the Update() method.
             base.Update(gameTime);
+
+            fpsCounter.Update(gameTime.ElapsedGameTime);
         }
 
         /// <summary>
@@ -167,6 +172,11 @@ namespace GrandClassMelee
 
             // Draw the ScreenManager.
             screenManager.Draw(gameTime, spriteBatch);
+
+            // Draw the frame rate, reading it once for this frame.
+            spriteBatch.Begin();
+            spriteBatch.DrawString(screenManager.Font, fpsCounter.FPS, Vector2.Zero, Color.White);
+            spriteBatch.End();
         }
         #endregion
 

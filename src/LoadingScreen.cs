@@ -174,7 +174,7 @@ namespace GrandClassMelee
                 Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
                 Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
                 Rectangle screen = viewport.Bounds;
-                Color color = new Color(255, 255, 255, TransitionAlpha);
+                Color color = new Color(255, 255, 255, (int)TransitionAlpha);
                 // The text is measured with all four dots so its position stays fixed while the
                 // dots animate.
                 Vector2 textSize = font.MeasureString("Loading....");

@@ -429,7 +429,7 @@ namespace GrandClassMelee
 
         void DrawUnselected(int playerNumber, SpriteBatch spriteBatch)
         {
-            Color white = new Color(255, 255, 255, TransitionAlpha);
+            Color white = new Color(255, 255, 255, (int)TransitionAlpha);
             SpriteFont font = ScreenManager.Font;
             Point position = Point.Zero;
             switch (playerNumber)
@@ -446,8 +446,8 @@ namespace GrandClassMelee
 
         void DrawChoosingPath(int playerNumber, SpriteBatch spriteBatch)
         {
-            Color white = new Color(255, 255, 255, TransitionAlpha);
-            Color grey = new Color(200, 200, 200, TransitionAlpha);
+            Color white = new Color(255, 255, 255, (int)TransitionAlpha);
+            Color grey = new Color(200, 200, 200, (int)TransitionAlpha);
             SpriteFont font = ScreenManager.Font;
             Point position = Point.Zero;
             switch (playerNumber)
@@ -468,7 +468,7 @@ namespace GrandClassMelee
 
         void DrawJobBox(int playerNumber, SpriteBatch spriteBatch)
         {
-            Color white = new Color(255, 255, 255, TransitionAlpha);
+            Color white = new Color(255, 255, 255, (int)TransitionAlpha);
             SpriteFont font = ScreenManager.Font;
             Point position = Point.Zero;
             switch (playerNumber)
@@ -593,7 +593,7 @@ namespace GrandClassMelee
 
         void DrawChoosingAbility(int playerNumber, SpriteBatch spriteBatch)
         {
-            Color white = new Color(255, 255, 255, TransitionAlpha);
+            Color white = new Color(255, 255, 255, (int)TransitionAlpha);
             SpriteFont font = ScreenManager.Font;
             Point position = Point.Zero;
             switch (playerNumber)
@@ -672,7 +672,7 @@ namespace GrandClassMelee
 
         void DrawChoosingTeam(int playerNumber, SpriteBatch spriteBatch)
         {
-            Color white = new Color(255, 255, 255, TransitionAlpha);
+            Color white = new Color(255, 255, 255, (int)TransitionAlpha);
             SpriteFont font = ScreenManager.Font;
             Point position = Point.Zero;
             switch (playerNumber)
@@ -700,10 +700,10 @@ namespace GrandClassMelee
 
             switch (selectedTeam[playerNumber])
             {
-                case 0: spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.winningScreen), new Vector2(position.X + size.X / 2, position.Y + size.Y / 2), new Rectangle(0,560,340,140), new Color(255, 255, 255, TransitionAlpha),0,new Vector2(170,70), 0.5f, SpriteEffects.None, 0); break;
-                case 1: spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.winningScreen), new Vector2(position.X + size.X / 2, position.Y + size.Y / 2), new Rectangle(540, 140, 270, 140), new Color(255, 255, 255, TransitionAlpha), 0, new Vector2(135, 70), 0.5f, SpriteEffects.None, 0); break;
-                case 2: spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.winningScreen), new Vector2(position.X + size.X / 2, position.Y + size.Y / 2), new Rectangle(540, 280, 430, 140), new Color(255, 255, 255, TransitionAlpha), 0, new Vector2(215, 70), 0.5f, SpriteEffects.None, 0); break;
-                case 3: spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.winningScreen), new Vector2(position.X + size.X / 2, position.Y + size.Y / 2), new Rectangle(340, 560, 500, 140), new Color(255, 255, 255, TransitionAlpha), 0, new Vector2(250, 70), 0.5f, SpriteEffects.None, 0); break;
+                case 0: spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.winningScreen), new Vector2(position.X + size.X / 2, position.Y + size.Y / 2), new Rectangle(0,560,340,140), new Color(255, 255, 255, (int)TransitionAlpha),0,new Vector2(170,70), 0.5f, SpriteEffects.None, 0); break;
+                case 1: spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.winningScreen), new Vector2(position.X + size.X / 2, position.Y + size.Y / 2), new Rectangle(540, 140, 270, 140), new Color(255, 255, 255, (int)TransitionAlpha), 0, new Vector2(135, 70), 0.5f, SpriteEffects.None, 0); break;
+                case 2: spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.winningScreen), new Vector2(position.X + size.X / 2, position.Y + size.Y / 2), new Rectangle(540, 280, 430, 140), new Color(255, 255, 255, (int)TransitionAlpha), 0, new Vector2(215, 70), 0.5f, SpriteEffects.None, 0); break;
+                case 3: spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.winningScreen), new Vector2(position.X + size.X / 2, position.Y + size.Y / 2), new Rectangle(340, 560, 500, 140), new Color(255, 255, 255, (int)TransitionAlpha), 0, new Vector2(250, 70), 0.5f, SpriteEffects.None, 0); break;
             }
         }
 
@@ -719,7 +719,7 @@ namespace GrandClassMelee
                 case 3: position = new Point(dead.X + live.X * 2 + size.X, dead.Y + live.Y * 2 + size.Y - 30); break;
             }
             string message = "Waiting...";
-            Color white = new Color(255, 255, 255, TransitionAlpha);
+            Color white = new Color(255, 255, 255, (int)TransitionAlpha);
             Vector2 origin = new Vector2(font.MeasureString(message).X / 2, 0);
             spriteBatch.DrawString(font, message, new Vector2(position.X + size.X / 2, position.Y + 15), white, rotation, origin, 0.8f, SpriteEffects.None, 0);
 
@@ -739,10 +739,10 @@ namespace GrandClassMelee
                 team = CharacterManager.isPlaying[playerNumber]-1;
             switch (team)
             {
-                case 0: spriteBatch.DrawString(font, "Blue", new Vector2(position.X + 122, position.Y + 102), new Color(150, 150, 255, TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
-                case 1: spriteBatch.DrawString(font, "Red", new Vector2(position.X + 122, position.Y + 102), new Color(255, 150, 150, TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
-                case 2: spriteBatch.DrawString(font, "Green", new Vector2(position.X + 122, position.Y + 102), new Color(150, 255, 150, TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
-                case 3: spriteBatch.DrawString(font, "Yellow", new Vector2(position.X + 122, position.Y + 102), new Color(255, 255, 150, TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
+                case 0: spriteBatch.DrawString(font, "Blue", new Vector2(position.X + 122, position.Y + 102), new Color(150, 150, 255, (int)TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
+                case 1: spriteBatch.DrawString(font, "Red", new Vector2(position.X + 122, position.Y + 102), new Color(255, 150, 150, (int)TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
+                case 2: spriteBatch.DrawString(font, "Green", new Vector2(position.X + 122, position.Y + 102), new Color(150, 255, 150, (int)TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
+                case 3: spriteBatch.DrawString(font, "Yellow", new Vector2(position.X + 122, position.Y + 102), new Color(255, 255, 150, (int)TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
             }
             message2 += "\nClass: " + job.Name;
             message2 += "\nPrimary: " + job.Ability.Name;
@@ -760,7 +760,7 @@ namespace GrandClassMelee
 
         void DrawComputer(int playerNumber, SpriteBatch spriteBatch)
         {
-            Color white = new Color(255, 255, 255, TransitionAlpha);
+            Color white = new Color(255, 255, 255, (int)TransitionAlpha);
             SpriteFont font = ScreenManager.Font;
             Point position = Point.Zero;
             switch (playerNumber)
@@ -780,10 +780,10 @@ namespace GrandClassMelee
             // case, so no team name is drawn.
             switch (CharacterManager.isPlaying[playerNumber]-1)
             {
-                case 0: spriteBatch.DrawString(font, "Blue", new Vector2(position.X + 122, position.Y + 102), new Color(150, 150, 255, TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
-                case 1: spriteBatch.DrawString(font, "Red", new Vector2(position.X + 122, position.Y + 102), new Color(255, 150, 150, TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
-                case 2: spriteBatch.DrawString(font, "Green", new Vector2(position.X + 122, position.Y + 102), new Color(150, 255, 150, TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
-                case 3: spriteBatch.DrawString(font, "Yellow", new Vector2(position.X + 122, position.Y + 102), new Color(255, 255, 150, TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
+                case 0: spriteBatch.DrawString(font, "Blue", new Vector2(position.X + 122, position.Y + 102), new Color(150, 150, 255, (int)TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
+                case 1: spriteBatch.DrawString(font, "Red", new Vector2(position.X + 122, position.Y + 102), new Color(255, 150, 150, (int)TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
+                case 2: spriteBatch.DrawString(font, "Green", new Vector2(position.X + 122, position.Y + 102), new Color(150, 255, 150, (int)TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
+                case 3: spriteBatch.DrawString(font, "Yellow", new Vector2(position.X + 122, position.Y + 102), new Color(255, 255, 150, (int)TransitionAlpha), 0, Vector2.Zero, 0.6f, SpriteEffects.None, 0); break;
             }
             Vector2 origin = new Vector2(font.MeasureString(computerNum).X / 2, 0);
             spriteBatch.DrawString(font, computerNum, new Vector2(position.X + size.X / 2, position.Y + 15), white, rotation, origin, 0.8f, SpriteEffects.None, 0);

@@ -340,7 +340,7 @@ namespace GrandClassMelee
             // The alpha is cast to a byte, so values outside 0 to 255 wrap.
             spriteBatch.Draw(blankTexture,
                              new Rectangle(0, 0, viewport.Width, viewport.Height),
-                             new Color(0, 0, 0, (byte)alpha));
+                             new Color(0, 0, 0, (int)(byte)alpha));
 
             spriteBatch.End();
         }
