@@ -803,7 +803,7 @@ namespace GrandClassMelee
 
                                     // Subduction changes the enemy's Speed stat by 0.7 with a
                                     // duration of 10.
-                                    if (c.StatusList.Contains(Status.Subduction)) enemy.ChangeStat(Stat.Speed, 10, .7f, true);
+                                    if (c.StatusList.Contains(Status.Subduction)) enemy.ChangeStat(Stat.Speed, 10, .7f, true, false);
 
                                     if (c.PrimaryAbility.Trigger == Trigger.Strike) c.PrimaryAbility.Activate(c.PlayerNumber, CharacterManager, true);
                                     if (c.SecondaryAbility.Trigger == Trigger.Strike) c.SecondaryAbility.Activate(c.PlayerNumber, CharacterManager, false);
