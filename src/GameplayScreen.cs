@@ -124,9 +124,9 @@ namespace GrandClassMelee
 
             terrain = new Terrain(content, ScreenManager.currentSeason, clientBounds);
 
-            border = content.Load<Texture2D>("Images/Menu/Border");
+            border = content.Load<Texture2D>("Images/Menu/border");
 
-            heart = content.Load<Texture2D>("Images/Menu/Icons2");
+            heart = content.Load<Texture2D>("Images/Menu/icons2");
             leaf = content.Load<Texture2D>("Images/Effects/" + ScreenManager.currentSeason + "Leaf");
 
             grassSound = content.Load<SoundEffect>("Sounds/Grass");
