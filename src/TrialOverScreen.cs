@@ -124,32 +124,39 @@ namespace GrandClassMelee
                 else if (input.IsMenuCancel(null, out playerIndex))
                 {
                     // If they hit the cancel, reset everything and go to the main menu.
-
-                    // Set the music back to the menu.
-                    MusicManager.ChangeSong(GameMusic.Menu1);
-
-                    // Remove the wind sound.
-                    SoundManager.RemoveSound(GameSound.Wind);
-
-                    // Reset Round.
-                    ScreenManager.Round = 0;
-
-                    // Reset Score.
-                    ScreenManager.score = new int[4];
-
-                    // Reset the characters.
-                    CharacterManager.RemoveAllCharacters();
-
-                    // Add the Main Menu.
-                    ScreenManager.AddScreen(new MainMenuScreen(), null);
-
-                    // Exit the screen.
-                    ExitScreen();
+                    ReturnToMainMenu(this);
                 }
             }
 
             // The base handler still runs even after this screen has started exiting.
             base.HandleInput(input);
+        }
+
+        /// <summary>
+        /// Resets round, score and characters and leaves the given screen for the main menu.
+        /// </summary>
+        internal static void ReturnToMainMenu(GameScreen screen)
+        {
+            // Set the music back to the menu.
+            screen.MusicManager.ChangeSong(GameMusic.Menu1);
+
+            // Remove the wind sound.
+            screen.SoundManager.RemoveSound(GameSound.Wind);
+
+            // Reset Round.
+            screen.ScreenManager.Round = 0;
+
+            // Reset Score.
+            screen.ScreenManager.score = new int[4];
+
+            // Reset the characters.
+            screen.CharacterManager.RemoveAllCharacters();
+
+            // Add the Main Menu.
+            screen.ScreenManager.AddScreen(new MainMenuScreen(), null);
+
+            // Exit the screen.
+            screen.ExitScreen();
         }
 
         /// <summary>

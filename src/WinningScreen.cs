@@ -177,28 +177,8 @@ namespace GrandClassMelee
             {
                 PlayerIndex playerIndex;
                 if (input.IsMenuSelect(null, out playerIndex) || input.IsMenuCancel(null, out playerIndex))
-                {
-                    // Set the music back to the menu.
-                    MusicManager.ChangeSong(GameMusic.Menu1);
-
-                    // Remove the wind sound.
-                    SoundManager.RemoveSound(GameSound.Wind);
-
-                    // Reset Round.
-                    ScreenManager.Round = 0;
-
-                    // Reset Score.
-                    ScreenManager.score = new int[4];
-
-                    // Reset the characters.
-                    CharacterManager.RemoveAllCharacters();
-
-                    // Add the Main Menu.
-                    ScreenManager.AddScreen(new MainMenuScreen(), null);
-
-                    // Exit the screen.
-                    ExitScreen();
-                }
+                    // Reset everything as the trial's end does, and go to the main menu.
+                    TrialOverScreen.ReturnToMainMenu(this);
             }
 
             base.HandleInput(input);
