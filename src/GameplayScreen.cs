@@ -153,6 +153,8 @@ namespace GrandClassMelee
                 if (!team) c.PlayerSprite.teamring = null;
                 players[(int)c.PlayerNumber] = new Sprite(ImageManager.GetMenuTexture(MenuTexture.players), (int)c.PlayerNumber, new Point(60,60), 1);
                 players[(int)c.PlayerNumber].Color = CharacterManager.GetTeamColor(c.PlayerNumber);
+                // Only the humans' pads pause the round when unplugged.
+                if (!(c is AI)) ControllingPlayers.Add(c.PlayerNumber);
             }
             // The elapsed time is reset so the time spent loading is not counted in the first
             // update.

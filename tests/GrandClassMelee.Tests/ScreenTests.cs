@@ -199,5 +199,32 @@ namespace GrandClassMelee.Tests
                 Assert.Equal(volume, run.Screens.MusicManager.MaxVolume, 3);
             }
         }
+
+        [Fact]
+        public void UnpluggingAHumansPadPausesTheRoundAndAComputersSlotDoesNot()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.WaitFor<MainMenuScreen>();
+                run.Press(Keys.Space);
+                run.WaitFor<NextCharacterMenuScreen>();
+                run.Press(Keys.Space, Keys.Space, Keys.Space);
+                run.WaitFor<TeamMenuScreen>();
+                run.Press(Keys.Space);
+                GameplayScreen gameplay = run.WaitFor<GameplayScreen>(20);
+                Assert.IsType<AI>(run.Characters.Character(PlayerIndex.Two));
+
+                // A pad that was connected and now is not (a fresh state reads as unplugged).
+                InputState computerUnplugged = new InputState();
+                computerUnplugged.GamePadWasConnected[(int)PlayerIndex.Two] = true;
+                gameplay.HandleInput(computerUnplugged);
+                Assert.DoesNotContain(run.Screens.GetScreens(), s => s is PauseMenuScreen);
+
+                InputState humanUnplugged = new InputState();
+                humanUnplugged.GamePadWasConnected[(int)PlayerIndex.One] = true;
+                gameplay.HandleInput(humanUnplugged);
+                Assert.Contains(run.Screens.GetScreens(), s => s is PauseMenuScreen);
+            }
+        }
     }
 }
