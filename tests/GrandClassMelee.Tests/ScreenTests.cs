@@ -24,6 +24,19 @@ namespace GrandClassMelee.Tests
             return (T)screen.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
         }
 
+        // One human: Local Game, join, pick the class, pick the team, then Confirm; the other
+        // slots are computers.
+        static GameplayScreen PlayAlone(GameRun run)
+        {
+            run.WaitFor<MainMenuScreen>();
+            run.Press(Keys.Space);
+            run.WaitFor<NextCharacterMenuScreen>();
+            run.Press(Keys.Space, Keys.Space, Keys.Space);
+            run.WaitFor<TeamMenuScreen>();
+            run.Press(Keys.Space);
+            return run.WaitFor<GameplayScreen>(20);
+        }
+
         [Fact]
         public void MainMenuEntriesOpenOptionsTutorialAndBalancingAndEndQuitsOnceAccepted()
         {
@@ -166,15 +179,7 @@ namespace GrandClassMelee.Tests
         {
             using (GameRun run = new GameRun())
             {
-                run.WaitFor<MainMenuScreen>();
-
-                // One human: Local Game, join, pick the class, pick the team, then Confirm.
-                run.Press(Keys.Space);
-                run.WaitFor<NextCharacterMenuScreen>();
-                run.Press(Keys.Space, Keys.Space, Keys.Space);
-                run.WaitFor<TeamMenuScreen>();
-                run.Press(Keys.Space);
-                GameplayScreen gameplay = run.WaitFor<GameplayScreen>(20);
+                GameplayScreen gameplay = PlayAlone(run);
                 float volume = run.Screens.MusicManager.MaxVolume;
 
                 // Start pauses; Resume Game (the first entry) goes back to the same round.
@@ -205,13 +210,7 @@ namespace GrandClassMelee.Tests
         {
             using (GameRun run = new GameRun())
             {
-                run.WaitFor<MainMenuScreen>();
-                run.Press(Keys.Space);
-                run.WaitFor<NextCharacterMenuScreen>();
-                run.Press(Keys.Space, Keys.Space, Keys.Space);
-                run.WaitFor<TeamMenuScreen>();
-                run.Press(Keys.Space);
-                GameplayScreen gameplay = run.WaitFor<GameplayScreen>(20);
+                GameplayScreen gameplay = PlayAlone(run);
                 Assert.IsType<AI>(run.Characters.Character(PlayerIndex.Two));
 
                 // A pad that was connected and now is not (a fresh state reads as unplugged).
