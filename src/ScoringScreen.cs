@@ -129,21 +129,8 @@ namespace GrandClassMelee
                     spriteBatch.Draw(winningScreen, Player_one_and_two_position, new Rectangle(490, 0, 340, 140), color);
                     // For a shared win, the label is chosen from the first winner's isPlaying
                     // value, and values outside 1 to 4 draw no label.
-                    switch (CharacterManager.isPlaying[(int)winner[0]])
-                    {
-                        case 1:
-                            spriteBatch.Draw(winningScreen, num, new Rectangle(0 * 108, 564, 340, 140), color);
-                            break;
-                        case 2:
-                            spriteBatch.Draw(winningScreen, num, new Rectangle(540, 141, 270, 140), color);
-                            break;
-                        case 3:
-                            spriteBatch.Draw(winningScreen, num, new Rectangle(540, 282, 430, 140), color);
-                            break;
-                        case 4:
-                            spriteBatch.Draw(winningScreen, num, new Rectangle(340, 564, 500, 140), color);
-                            break;
-                    }
+                    Rectangle? label = TeamLabel(CharacterManager.isPlaying[(int)winner[0]]);
+                    if (label != null) spriteBatch.Draw(winningScreen, num, label.Value, color);
                 }
                 else
                 {
@@ -159,6 +146,22 @@ namespace GrandClassMelee
                 spriteBatch.Draw(winningScreen, tie, new Rectangle(390, 423, 210, 140), color);
             }
             spriteBatch.End();
+        }
+
+        /// <summary>
+        /// The part of the winning screen texture that names the team of an isPlaying value from
+        /// 1 to 4; null for any other value.
+        /// </summary>
+        internal static Rectangle? TeamLabel(int isPlaying)
+        {
+            switch (isPlaying)
+            {
+                case 1: return new Rectangle(0 * 108, 564, 340, 140);
+                case 2: return new Rectangle(540, 141, 270, 140);
+                case 3: return new Rectangle(540, 282, 430, 140);
+                case 4: return new Rectangle(340, 564, 500, 140);
+            }
+            return null;
         }
 
         public override void HandleInput(InputState input)

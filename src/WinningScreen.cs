@@ -130,21 +130,7 @@ namespace GrandClassMelee
                 Vector2 num = numberPosition;
                 num.X -= 150;
                 spriteBatch.Draw(winningScreen, playerPosition, new Rectangle(490, 0, 340, 140), color);
-                switch (winningTeam)
-                {
-                    case 1:
-                        spriteBatch.Draw(winningScreen, num, new Rectangle(0 * 108, 564, 340, 140), color);
-                        break;
-                    case 2:
-                        spriteBatch.Draw(winningScreen, num, new Rectangle(540, 141, 270, 140), color);
-                        break;
-                    case 3:
-                        spriteBatch.Draw(winningScreen, num, new Rectangle(540, 282, 430, 140), color);
-                        break;
-                    case 4:
-                        spriteBatch.Draw(winningScreen, num, new Rectangle(340, 564, 500, 140), color);
-                        break;
-                }
+                spriteBatch.Draw(winningScreen, num, ScoringScreen.TeamLabel(winningTeam).Value, color);
                 spriteBatch.Draw(winningScreen, winsPosition, new Rectangle(0, 423, 390, 140), color);
             }
             else
