@@ -137,14 +137,13 @@ namespace GrandClassMelee
 
             // River start is one of the edges.
             Point riverStart = new Point();
-            // The start point sits on the edge the river walks away from; for up and left it
-            // starts exactly on bounds.X or bounds.Y, one past the last valid index.
+            // The start point sits one tile inside the edge the river walks away from.
             switch (dir)
             {
                 // With bounds.X = 39, the start X ranges over 0 to 38 along row 1.
                 case Direction.down: riverStart = new Point(random.Next(bounds.X), 1); break;
-                case Direction.up: riverStart = new Point(random.Next(bounds.X), bounds.Y); break;
-                case Direction.left: riverStart = new Point(bounds.X, random.Next(bounds.Y)); break;
+                case Direction.up: riverStart = new Point(random.Next(bounds.X), bounds.Y - 1); break;
+                case Direction.left: riverStart = new Point(bounds.X - 1, random.Next(bounds.Y)); break;
                 case Direction.right: riverStart = new Point(1, random.Next(bounds.Y)); break;
             }
 
@@ -161,9 +160,6 @@ namespace GrandClassMelee
                 // Each case, we add 1 to the corresponding X or Y.
                 switch (dir)
                 {
-                    // This check runs after the move, so a start on bounds.X or bounds.Y is never
-                    // written, because the first step is sideways along that edge and is caught
-                    // here.
                     case Direction.down: riverStart.Y += 1; break;
                     case Direction.up: riverStart.Y -= 1; break;
                     case Direction.left: riverStart.X -= 1; break;
@@ -343,9 +339,9 @@ namespace GrandClassMelee
 
             // Now, check for obsticle collisions.
             List<Obsticle> excludedObsticles = new List<Obsticle>();
-            // Each overlapping pair is seen twice, in both orders. The swap in Contains means only
-            // one of each pair ends up removed. With chains of overlaps, the result depends on
-            // list order.
+            // Each overlapping pair is seen twice, in both orders. On the second visit obj is
+            // already excluded, so only one of each pair ends up removed. With chains of
+            // overlaps, the result depends on list order.
             foreach (Obsticle obj in obsticles)
             {
                 // Check against each obsticle in the list.
@@ -362,10 +358,10 @@ namespace GrandClassMelee
                         r1.Inflate(10, 10);
                         r2.Inflate(10, 10);
                         if (r1.Intersects(r2))
-                            // If the excluded list already has obj2...
-                            if (excludedObsticles.Contains(obj2))
+                            // If the excluded list already has obj, obj2 stays...
+                            if (excludedObsticles.Contains(obj))
                             {
-                                // Remove it...
+                                // Take obj2 off the list...
                                 excludedObsticles.Remove(obj2);
                                 // Add Obj 1.
                                 excludedObsticles.Add(obj);
@@ -480,12 +476,11 @@ namespace GrandClassMelee
             // The borders are risky...
             if (tilemapLocation.X + 1 > 38 || tilemapLocation.X + 1 < 0)
                 return false;
-            // The checks allow X+1 up to 38 and Y+1 up to 22. Y+1 = 22 is outside the 22-row
-            // sheet, and negative positions truncate toward zero, so the lower bound never rejects
-            // anything.
-            if (tilemapLocation.Y + 1 > 22 || tilemapLocation.Y + 1 < 0)
+            // The checks allow X+1 up to 38 and Y+1 up to 21, the last column and row of the sheet.
+            // Negative positions truncate toward zero, so the lower bound never rejects anything.
+            if (tilemapLocation.Y + 1 > 21 || tilemapLocation.Y + 1 < 0)
                 return false;
-            // We know we can index 0-37 and 0-21, but for the sake of internal 
+            // We know we can index 0-37 and 0-20, but for the sake of internal 
             // tile coordinates, we increase it by one.
             if (grass.TileSheet[tilemapLocation.X+1, tilemapLocation.Y+1] != new Point(8, 6))
                 // If there's a grass value here...
@@ -511,10 +506,10 @@ namespace GrandClassMelee
             // The borders are risky...
             if (tilemapLocation.X + 1 > 38 || tilemapLocation.X + 1 < 0)
                 return false;
-            // Same range rule as isGrass: Y+1 can reach 22 here as well.
-            if (tilemapLocation.Y + 1 > 22 || tilemapLocation.Y + 1 < 0)
+            // Same range rule as isGrass.
+            if (tilemapLocation.Y + 1 > 21 || tilemapLocation.Y + 1 < 0)
                 return false;
-            // We know we can index 0-37 and 0-21, but for the sake of internal 
+            // We know we can index 0-37 and 0-20, but for the sake of internal 
             // tile coordinates, we increase it by one.
             if (river.TileSheet[tilemapLocation.X + 1, tilemapLocation.Y + 1] != Point.Zero)
                 // If there's a river value here...
