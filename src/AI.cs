@@ -390,13 +390,17 @@ namespace GrandClassMelee
             get
             {
                 List<Character> listOfPlayers = characterManager.EnemyCharacters(PlayerNumber);
+                float distance = Single.MaxValue;
+                Vector2 closest = Vector2.Zero;
 
-                // This compares against the current target and not the closest enemy, so it gives
-                // the same result as VectorToTarget.
+                // The closest enemy with health left, as DistanceToClosestTarget measures.
                 foreach (Character character in listOfPlayers)
-                    if (character.PlayerNumber == targetIndex)
-                        return character.Position - this.Position;
-                return Vector2.Zero;
+                    if (character.Health > 0 && Vector2.Distance(character.Position, this.Position) < distance)
+                    {
+                        distance = Vector2.Distance(character.Position, this.Position);
+                        closest = character.Position - this.Position;
+                    }
+                return closest;
             }
         }
 
@@ -405,7 +409,7 @@ namespace GrandClassMelee
             get
             {
                 Vector2 movementVector = VectorToClosestPlayer;
-                // A zero vector, which comes back when the target is missing, does not normalize
+                // A zero vector, which comes back when no enemy has health left, does not normalize
                 // to a unit vector. The comparisons below then pick whatever quarter its
                 // components fall into.
                 movementVector.Normalize();
@@ -913,8 +917,8 @@ namespace GrandClassMelee
             switch (movementMood)
             {
                 case MovementMood.GetLeft:
-                    // Rotates the unit vector by 90 degrees. GetLeft and GetRight use the same
-                    // rotation, so both moods circle the same way.
+                    // Rotates the unit vector by 90 degrees. GetRight turns it the other way, so
+                    // the two moods circle in opposite directions.
                     perpVect.X = -movementVector.Y;
                     perpVect.Y = movementVector.X;
                     switch (personality)
@@ -935,8 +939,8 @@ namespace GrandClassMelee
                     movementVector.Normalize();
                     break;
                 case MovementMood.GetRight:
-                    perpVect.X = -movementVector.Y;
-                    perpVect.Y = movementVector.X;
+                    perpVect.X = movementVector.Y;
+                    perpVect.Y = -movementVector.X;
                     switch (personality)
                     {
                         case Personality.Melee:

@@ -220,6 +220,28 @@ namespace GrandClassMelee.Tests
         }
 
         [Fact]
+        public void AComputerFacesTheNearestEnemyInReachNotItsFartherTarget()
+        {
+            using (GameRun run = new GameRun())
+            {
+                Character target = Join(run, PlayerIndex.Two, 1);
+                Character near = Join(run, PlayerIndex.Three, 2);
+                // As TeamMenuScreen adds a computer; it starts aimed at player two.
+                ScreenManager screens = run.Screens;
+                AI ai = new AI(screens, PlayerIndex.One, 7, Difficulty.Hard);
+                screens.CharacterManager.AddCharacter(ai, 0);
+                ai.StartRound(ai.Job, ai.SecondaryAbility);
+                ai.Position = new Vector2(600, 300);
+                target.Position = new Vector2(1000, 300);
+                // Inside a Hard computer's reach (100 or more), not close enough (65) to retarget.
+                near.Position = new Vector2(510, 300);
+
+                Play(run, 15, Vector2.Zero, ai);
+                Assert.Equal(Direction.left, ai.Direction);
+            }
+        }
+
+        [Fact]
         public void ACharacterWithNoHealthDiesAndItsTeamFalls()
         {
             using (GameRun run = new GameRun())
