@@ -685,6 +685,7 @@ namespace GrandClassMelee
                     {
                         statusList.RemoveAll(Status.Stun);
                         statusList.RemoveAll(Status.Curenegative);
+                        hasSprite = false;
                         // Curenegative strips every timed stat with amount zero or less, not only
                         // debuffs to health. It removes only from timed stats, and permanent
                         // changes stay.
@@ -1407,8 +1408,8 @@ namespace GrandClassMelee
             }
 
             // This catches deaths from damage over time and aura hits that do not go through the
-            // struck state.
-            if (health <= 0)
+            // struck state; a struck character dies once its knockback ends.
+            if (health <= 0 && CharacterState != CharacterState.Struck)
                 tryDie();
         }
 
@@ -1903,6 +1904,7 @@ namespace GrandClassMelee
             struckTimer = 0;
             moveAvailable = true;
             attackAvailable = true;
+            castAvailable = true;
         }
 
         public void ChangeStat(Stat stat, double duration, double amount, bool multiply, bool magic)

@@ -264,7 +264,8 @@ namespace GrandClassMelee.Tests
                 Assert.False(characters.GameOver);
 
                 // The death animation plays once over the sheet's four frames, then the body lies.
-                int frames = 0;
+                // The update that ended the knockback already played its first step.
+                int frames = 1;
                 while (two.CharacterState == CharacterState.Dying)
                 {
                     Assert.True(frames < 60, "the death animation never finished");
