@@ -416,6 +416,11 @@ namespace GrandClassMelee
                     instance.IsLooped = false;
                     instance.Volume = Volume * volume;
                     break;
+                case GameSound.Land:
+                    instance = Land.CreateInstance();
+                    instance.IsLooped = false;
+                    instance.Volume = Volume * volume;
+                    break;
                 case GameSound.Bog:
                     instance = Bog.CreateInstance();
                     instance.IsLooped = false;
@@ -433,6 +438,21 @@ namespace GrandClassMelee
                     break;
                 case GameSound.Buff3:
                     instance = Buff3.CreateInstance();
+                    instance.IsLooped = false;
+                    instance.Volume = Volume * volume;
+                    break;
+                case GameSound.Fizzle:
+                    instance = Fizzle.CreateInstance();
+                    instance.IsLooped = false;
+                    instance.Volume = Volume * volume;
+                    break;
+                case GameSound.Deflect:
+                    instance = Deflect.CreateInstance();
+                    instance.IsLooped = false;
+                    instance.Volume = Volume * volume;
+                    break;
+                case GameSound.Potion:
+                    instance = Potion.CreateInstance();
                     instance.IsLooped = false;
                     instance.Volume = Volume * volume;
                     break;
@@ -631,9 +651,10 @@ namespace GrandClassMelee
                     // always been assigned by PlaySound.
                     if (RainPlaying)
                     {
-                        // The stopped instance stays in the field until the next rain request
-                        // replaces it.
+                        // The stopped instance is released; the next rain request replaces it in
+                        // the field.
                         RainInstance.Stop();
+                        RainInstance.Dispose();
                         RainPlaying = false;
                     }
                     break;
@@ -641,6 +662,7 @@ namespace GrandClassMelee
                     if (WindPlaying)
                     {
                         WindInstance.Stop();
+                        WindInstance.Dispose();
                         WindPlaying = false;
                     }
                     break;
