@@ -25,6 +25,10 @@ namespace GrandClassMelee
                 difX1 = unmovableObject.Left - collidingObject.Right;
             if (collidingObject.Left < unmovableObject.Right && collidingObject.Right > unmovableObject.Right) //if collision on leftward velocity
                 difX2 = unmovableObject.Right - collidingObject.Left;
+            // A box that spans the other on an axis crosses both its edges: only the shorter push
+            // out on that axis counts.
+            if (difY1 != 0 && difY2 != 0) { if (difY2 < -difY1) difY1 = 0; else difY2 = 0; }
+            if (difX1 != 0 && difX2 != 0) { if (difX2 < -difX1) difX1 = 0; else difX2 = 0; }
             // When both axes overlap, the one needing the smaller push wins. Ties go to X.
             // Example: a 5-pixel vertical overlap against a 12-pixel horizontal one pushes on Y.
             if (Math.Abs(difX1) + Math.Abs(difX2) == 0) //if there is no horzontal collision set Y

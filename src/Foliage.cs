@@ -11,6 +11,7 @@ namespace GrandClassMelee
         public float rotationSpeed;
         public Vector2 moveVector;
         Vector2 position, origin;
+        bool isCloud;
 
 
         public bool isOffscreen
@@ -27,6 +28,7 @@ namespace GrandClassMelee
         public Foliage(Texture2D texture, Point frameSize, int sheetSize, Direction direction, bool isCloud) : base(texture, frameSize, sheetSize, 60)
         {
             this.direction = direction;
+            this.isCloud = isCloud;
             random = new Random();
             
             // One roll from 0 to 59 sets the frame rate, the origin offset, the speed and the
@@ -92,6 +94,8 @@ namespace GrandClassMelee
                 direction = newDirection;
                 int variation = random.Next(60);
                 float speed = (variation / 10 + 4) * (float)3 / (float)4;
+                if (isCloud)
+                    speed /= 8;
                 float speed2 = speed / 4;
 
                 switch (direction)

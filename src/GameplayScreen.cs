@@ -689,7 +689,7 @@ namespace GrandClassMelee
 
                 //Climate
 
-                if (c.CharacterState != CharacterState.Dead || c.CharacterState != CharacterState.Dying)
+                if (c.CharacterState != CharacterState.Dead && c.CharacterState != CharacterState.Dying)
                 {
                     bool isGrass = terrain.isGrass(c.MiddlePosition);
                     bool isWater = terrain.isWater(c.MiddlePosition);
@@ -700,7 +700,7 @@ namespace GrandClassMelee
                         if (!c.isWater)
                         {
                             if (c.MovingSound != null)
-                                c.MovingSound.Stop(false);
+                                c.MovingSound.Dispose();
                             c.isWater = true;
                             SoundEffectInstance effect = waterSound.CreateInstance();
                             c.MovingSound = effect;
@@ -717,7 +717,7 @@ namespace GrandClassMelee
                         if (!c.isGrass)
                         {
                             if (c.MovingSound != null)
-                                c.MovingSound.Stop(false);
+                                c.MovingSound.Dispose();
                             c.isGrass = true;
                             SoundEffectInstance effect = grassSound.CreateInstance();
                             c.MovingSound = effect;
@@ -731,12 +731,12 @@ namespace GrandClassMelee
                     else
                         c.isGrass = false;
 
-                    // Off grass and water, the footstep loop is stopped and cleared. A later entry
-                    // onto a surface then starts a fresh one.
+                    // Off grass and water, the footstep loop is stopped, released and cleared. A
+                    // later entry onto a surface then starts a fresh one.
                     if (!isGrass && !isWater)
                     {
                         if (c.MovingSound != null)
-                            c.MovingSound.Stop(false);
+                            c.MovingSound.Dispose();
                         c.MovingSound = null;
                         c.isAnimation = false;
                     }

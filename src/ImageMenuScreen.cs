@@ -43,6 +43,12 @@ namespace GrandClassMelee
             base.LoadContent();
         }
 
+        public override void UnloadContent()
+        {
+            // Releases the pictures when the screen is removed.
+            content.Unload();
+        }
+
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);

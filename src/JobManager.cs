@@ -57,8 +57,8 @@ namespace GrandClassMelee
 		{
 			ContentManager Content = Game.Content;
 			light = new JobList("Light", ImageManager);
-			dark = new JobList("Balance", ImageManager);
-			balance = new JobList("Dark", ImageManager);
+			dark = new JobList("Dark", ImageManager);
+			balance = new JobList("Balance", ImageManager);
 		}
 
 		/// <summary>

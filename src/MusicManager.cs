@@ -116,7 +116,8 @@ namespace GrandClassMelee
                     song = Menu1;
                     break;
             }
-            // A request for the song already playing or already pending is ignored.
+            // A request for the song already pending is ignored. One for the song still playing
+            // during a fade cancels the fade.
             if (song != NextSong)
             {
                 // If the player's own music holds the media player, the request is dropped and
@@ -128,7 +129,7 @@ namespace GrandClassMelee
                     if (MediaPlayer.State == MediaState.Playing)
                     {
                         NextSong = song;
-                        nextSong = true;
+                        nextSong = song != MediaPlayer.Queue.ActiveSong;
                     }
                     else
                     {
@@ -171,7 +172,7 @@ namespace GrandClassMelee
                     if (MediaPlayer.State == MediaState.Playing)
                     {
                         NextSong = song;
-                        nextSong = true;
+                        nextSong = song != MediaPlayer.Queue.ActiveSong;
                     }
                     else
                     {

@@ -54,7 +54,7 @@ namespace GrandClassMelee
         public ProjectileEffect(StatChange[] statChanges, Target target, PlayerIndex index,
             Texture2D textureImage, Point frameSize, int sheetSize,
             Vector2 position, Vector2 movementVector, int animationTime, bool isDestroyed, ProjectileTexture projectile)
-            : this(statChanges, target, index, textureImage, frameSize, sheetSize, position, movementVector, animationTime, false, projectile, 0)
+            : this(statChanges, target, index, textureImage, frameSize, sheetSize, position, movementVector, animationTime, isDestroyed, projectile, 0)
         {
         }
         #endregion
