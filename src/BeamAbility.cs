@@ -27,13 +27,13 @@ namespace GrandClassMelee
         {
             Character playerCharacter = characterManager.Character(index);
             Vector2 spawnpoint = playerCharacter.MiddlePosition;
-            Point BeamFrames = new Point(66, 66);
+            Point frameSize = new Point(66, 66);
 
             // KaiBeam uses taller 66x100 frames and is shifted 17 pixels sideways relative to
             // facing, opposite sides for up and down.
             if (beam == ProjectileTexture.KaiBeam)
             {
-                BeamFrames.Y = 100;
+                frameSize.Y = 100;
                 switch (playerCharacter.Direction)
                 {
                     case Direction.down:
@@ -51,7 +51,7 @@ namespace GrandClassMelee
                 }
 
             }
-            int beamspeed = 12;
+            int frameCount = 12;
 
             
             // Offset is three times the sprite's height for vertical facing and its width for
@@ -78,11 +78,11 @@ namespace GrandClassMelee
             // Set on every activation, overriding any cast timing set elsewhere before the effect
             // is queued.
             this.FinishCastTime = 500;
-            BeamEffect beamEffect1 = new BeamEffect(this.StatChanges, this.Target, index, characterManager.ImageManager.GetProjectileTexture(this.Beam), BeamFrames, beamspeed, spawnpoint, 30, 0, true, beam);
+            BeamEffect beamEffect = new BeamEffect(this.StatChanges, this.Target, index, characterManager.ImageManager.GetProjectileTexture(this.Beam), frameSize, frameCount, spawnpoint, 30, 0, true, beam);
             // Direction is applied after construction, so the effect starts with the caster's
             // facing at cast time.
-            beamEffect1.Direction = playerCharacter.Direction;
-            characterManager.EffectList.Add(beamEffect1);
+            beamEffect.Direction = playerCharacter.Direction;
+            characterManager.EffectList.Add(beamEffect);
             characterManager.SoundManager.PlaySound(this.GameSound);
         }
 

@@ -12,11 +12,11 @@ namespace GrandClassMelee
         int distance;
         int movementSpeed;
 
-        ProjectileTexture t;
+        ProjectileTexture beam;
         public ProjectileTexture Beam
         {
-            get { return t; }
-            set { t = value; }
+            get { return beam; }
+            set { beam = value; }
         }
         public float Rotation
         {

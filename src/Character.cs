@@ -705,7 +705,7 @@ namespace GrandClassMelee
                         if (SecondaryAbility.Name == "Worm Hole") coolDownTimer1 = 0;
 
                         buffSprite = new Sprite(imageManager.GetEffectTexture(EffectTexture.WormHole), new Point(64, 64), 6);
-                        buffTimer = (int)(6 * 60);
+                        buffTimer = 6 * 60;
                     }
 
                     if (statusList.Contains(Status.Teleport))
@@ -728,15 +728,14 @@ namespace GrandClassMelee
                         screenManager.weather = WeatherStrength.Strong;
                         screenManager.weatherDirection = Direction;
                         buffSprite = new Sprite(imageManager.GetEffectTexture(EffectTexture.Gale), new Point(64, 64), 6);
-                        buffTimer = (int)(6 * 60);
+                        buffTimer = 6 * 60;
                     }
 
                     if (statusList.Contains(Status.Blink))
                     {
                         statusList.Remove(Status.Blink);
-                        Vector2 moveVector = Vector2.Zero;
                         Effect shiftEffect = new Effect(imageManager.GetEffectTexture(EffectTexture.Shift), new Point(255, 255), 5,
-                            new Vector2(MiddlePosition.X, MiddlePosition.Y + 15), moveVector, 0, true);
+                            new Vector2(MiddlePosition.X, MiddlePosition.Y + 15), Vector2.Zero, 0, true);
                         shiftEffect.Direction = Direction;
                         characterManager.EffectList.Add(shiftEffect);
                         Vector2 newPosition = Position;
@@ -995,8 +994,7 @@ namespace GrandClassMelee
             }
             else
             {
-                Vector2 v = new Vector2(Position.X, ShadowPosition.Y);
-                ShadowPosition = v;
+                ShadowPosition = new Vector2(Position.X, ShadowPosition.Y);
             }
 
 
@@ -1196,7 +1194,7 @@ namespace GrandClassMelee
             if (isSlowedByAura)
             {
                 buffSprite = new Sprite(imageManager.GetEffectTexture(EffectTexture.RedAura), new Point(64, 64), 6, 40);
-                buffTimer = (int)(1 * 50);
+                buffTimer = 1 * 50;
             }
 
             if (hasSprite)
@@ -1326,12 +1324,12 @@ namespace GrandClassMelee
                 arrowShotTimer = 240;
                 Vector2 startingPos = MiddlePosition;
                 Vector2 moveVector = Vector2.Zero;
-                int damage = 2;
+                int frameCount = 2;
                 int arrowDuration = 600 ;
-                Point bounds = new Point(25, 25);
+                Point frameSize = new Point(25, 25);
                 float arrowSpeed = 15;
-                bool straightLine = true;
-                int radius = 2;
+                bool destroyedOnHit = true;
+                int arcHeight = 2;
                 Vector2 muzzleFlashPos = MiddlePosition;
                 switch (Direction)
                 {
@@ -1358,8 +1356,8 @@ namespace GrandClassMelee
                         muzzleFlashPos.X -= 20;
                         break;
                 }
-                ProjectileEffect arrow = new ProjectileEffect(arrowStatChange, Target.Enemy, PlayerNumber, screenManager.ImageManager.GetProjectileTexture(ProjectileTexture.Arrow), bounds, damage,
-                    startingPos, moveVector, arrowDuration, straightLine,ProjectileTexture.Arrow, radius);
+                ProjectileEffect arrow = new ProjectileEffect(arrowStatChange, Target.Enemy, PlayerNumber, screenManager.ImageManager.GetProjectileTexture(ProjectileTexture.Arrow), frameSize, frameCount,
+                    startingPos, moveVector, arrowDuration, destroyedOnHit,ProjectileTexture.Arrow, arcHeight);
                 Effect muzzleFlash = new Effect(characterManager.ImageManager.GetEffectTexture(EffectTexture.BowMuzzleFlash), new Point(25, 25), 3, muzzleFlashPos, Vector2.Zero, 0, true);
                 screenManager.SoundManager.PlaySound(GameSound.Shoot);
                 arrow.Direction = Direction;
@@ -1785,15 +1783,15 @@ namespace GrandClassMelee
         //Starts casting the primary or secondary ability if it is off cooldown.
         public void BeginCasting(double casttime, double cooldown, bool isPrimaryAbility)
         {
-            int c;
+            int cooldownTimer;
             if (isPrimaryAbility)
-                c = coolDownTimer1;
+                cooldownTimer = coolDownTimer1;
             else
-                c = coolDownTimer2;
+                cooldownTimer = coolDownTimer2;
 
             // The cooldown for the chosen slot is checked first, and CastAvailable second. A cast
             // attempt that fails changes nothing.
-            if (c <= 0)
+            if (cooldownTimer <= 0)
             {
                 if (CastAvailable)
                 {
@@ -1945,9 +1943,9 @@ namespace GrandClassMelee
                         // 500 ms speed or power marker.
                         perminantStatChanges.Add(new TimedStat(stat, 0, amount, multiply));
                         if (stat == Stat.Speed)
-                            speedTimer = (int)(5 * 100);
+                            speedTimer = 5 * 100;
                         else if (stat == Stat.Attack)
-                            powerTimer = (int)(5 * 100);
+                            powerTimer = 5 * 100;
                     }
                 }
                 else
@@ -1994,10 +1992,10 @@ namespace GrandClassMelee
                                     // any other job on the secondary. This decides which ability
                                     // slot shows the wait.
                                     if (Job.JobID == Jobs.Sentinel)
-                                        coolDownTimer1 = (int)(10 * 1000) / halftime;
+                                        coolDownTimer1 = 10 * 1000 / halftime;
                                     else
-                                        coolDownTimer2 = (int)(10 * 1000) / halftime;
-                                    heroTimer = (int)(10 * 1000) / halftime;
+                                        coolDownTimer2 = 10 * 1000 / halftime;
+                                    heroTimer = 10 * 1000 / halftime;
                                 }
                             }
                             if (statusList.Contains(Status.NoDamage))
@@ -2023,9 +2021,9 @@ namespace GrandClassMelee
                     {
                         perminantStatChanges.Add(new TimedStat(stat, 0, amount, multiply));
                         if (stat == Stat.Speed)
-                            speedTimer = (int)(5 * 100);
+                            speedTimer = 5 * 100;
                         else if (stat == Stat.Attack)
-                            powerTimer = (int)(5 * 100);
+                            powerTimer = 5 * 100;
                     }
                 }
             }
@@ -2100,15 +2098,15 @@ namespace GrandClassMelee
                     moveVector = new Vector2(.5f, 0f);
                     break;
             }
-            List<Microsoft.Xna.Framework.Point> desecrateFrames = new List<Microsoft.Xna.Framework.Point>();
-            desecrateFrames.Add(new Microsoft.Xna.Framework.Point(0, 3));
-            desecrateFrames.Add(new Microsoft.Xna.Framework.Point(1, 3));
-            desecrateFrames.Add(new Microsoft.Xna.Framework.Point(2, 3));
-            desecrateFrames.Add(new Microsoft.Xna.Framework.Point(3, 3));
-            desecrateFrames.Add(new Microsoft.Xna.Framework.Point(2, 3));
-            desecrateFrames.Add(new Microsoft.Xna.Framework.Point(1, 3));
+            List<Point> desecrateFrames = new List<Point>();
+            desecrateFrames.Add(new Point(0, 3));
+            desecrateFrames.Add(new Point(1, 3));
+            desecrateFrames.Add(new Point(2, 3));
+            desecrateFrames.Add(new Point(3, 3));
+            desecrateFrames.Add(new Point(2, 3));
+            desecrateFrames.Add(new Point(1, 3));
             playerSprite.physicalAnimationSpeed = 20;
-            playerSprite.physicalAbilityList = desecrateFrames; ;
+            playerSprite.physicalAbilityList = desecrateFrames;
         }
 
         void hallowedBlow()
@@ -2178,11 +2176,11 @@ namespace GrandClassMelee
                     moveVector = new Vector2(3f, 0f);
                     break;
             }
-            List<Microsoft.Xna.Framework.Point> frame = new List<Microsoft.Xna.Framework.Point>();
-            frame.Add(new Microsoft.Xna.Framework.Point(0, 2));
-            frame.Add(new Microsoft.Xna.Framework.Point(1, 2));
-            frame.Add(new Microsoft.Xna.Framework.Point(2, 2));
-            frame.Add(new Microsoft.Xna.Framework.Point(3, 2));
+            List<Point> frame = new List<Point>();
+            frame.Add(new Point(0, 2));
+            frame.Add(new Point(1, 2));
+            frame.Add(new Point(2, 2));
+            frame.Add(new Point(3, 2));
             playerSprite.physicalAbilityList = frame;
             playerSprite.physicalAnimationSpeed = 40;
 
@@ -2210,11 +2208,11 @@ namespace GrandClassMelee
                     moveVector = new Vector2(3f, 0f);
                     break;
             }
-            List<Microsoft.Xna.Framework.Point> frame = new List<Microsoft.Xna.Framework.Point>();
-            frame.Add(new Microsoft.Xna.Framework.Point(0, 2));
-            frame.Add(new Microsoft.Xna.Framework.Point(1, 2));
-            frame.Add(new Microsoft.Xna.Framework.Point(2, 2));
-            frame.Add(new Microsoft.Xna.Framework.Point(3, 2));
+            List<Point> frame = new List<Point>();
+            frame.Add(new Point(0, 2));
+            frame.Add(new Point(1, 2));
+            frame.Add(new Point(2, 2));
+            frame.Add(new Point(3, 2));
             playerSprite.physicalAbilityList = frame;
             playerSprite.physicalAnimationSpeed = 40;
 
@@ -2242,11 +2240,11 @@ namespace GrandClassMelee
                     moveVector = new Vector2(3f, 0f);
                     break;
             }
-            List<Microsoft.Xna.Framework.Point> frame = new List<Microsoft.Xna.Framework.Point>();
-            frame.Add(new Microsoft.Xna.Framework.Point(0, 2));
-            frame.Add(new Microsoft.Xna.Framework.Point(1, 2));
-            frame.Add(new Microsoft.Xna.Framework.Point(2, 2));
-            frame.Add(new Microsoft.Xna.Framework.Point(3, 2));
+            List<Point> frame = new List<Point>();
+            frame.Add(new Point(0, 2));
+            frame.Add(new Point(1, 2));
+            frame.Add(new Point(2, 2));
+            frame.Add(new Point(3, 2));
             playerSprite.physicalAbilityList = frame;
             playerSprite.physicalAnimationSpeed = 40;
 
@@ -2294,8 +2292,8 @@ namespace GrandClassMelee
             // Whirlwind runs for 1000 ms and GreaterWhirlwind for 1500 ms with double the drift.
             // Both start 13 ms before their first turn.
             physicalAbilityTimer2 = 13;
-            List<Microsoft.Xna.Framework.Point> frame = new List<Microsoft.Xna.Framework.Point>();
-            frame.Add(new Microsoft.Xna.Framework.Point(3, 3));
+            List<Point> frame = new List<Point>();
+            frame.Add(new Point(3, 3));
             playerSprite.physicalAbilityList = frame;
             screenManager.SoundManager.PlaySound(GameSound.Sword);
             switch (Direction)
@@ -2321,8 +2319,8 @@ namespace GrandClassMelee
             physicalAbilityTimer1 = 1500;
             moveTimer = 1500;
             physicalAbilityTimer2 = 13;
-            List<Microsoft.Xna.Framework.Point> frame = new List<Microsoft.Xna.Framework.Point>();
-            frame.Add(new Microsoft.Xna.Framework.Point(3, 3));
+            List<Point> frame = new List<Point>();
+            frame.Add(new Point(3, 3));
             playerSprite.physicalAbilityList = frame;
             screenManager.SoundManager.PlaySound(GameSound.Sword);
             switch (Direction)
@@ -2418,8 +2416,7 @@ namespace GrandClassMelee
 
         public override string ToString()
         {
-            string s = "" + Attack;
-            return s;
+            return "" + Attack;
         }
     }
 }

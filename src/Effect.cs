@@ -48,7 +48,7 @@ namespace GrandClassMelee
         /// </summary>
         bool finishes;
 
-        bool depthB;
+        bool fixedDepth;
 
         #endregion
 
@@ -163,14 +163,14 @@ namespace GrandClassMelee
             this.position = position;
             this.movementVector = movementVector;
 
-            // This constructor leaves depthB false, so Update recomputes the depth from the Y
+            // This constructor leaves fixedDepth false, so Update recomputes the depth from the Y
             // position every frame.
             this.depth = 0.0f;
 
             this.finishes = finishesAfterOneAnimation;
 
             isDone = false;
-            depthB = false;
+            fixedDepth = false;
             this.height = height;
         }
         
@@ -200,9 +200,9 @@ namespace GrandClassMelee
             this.finishes = finishesAfterOneAnimation;
 
             isDone = false;
-            // depthB keeps the given depth fixed and draws from the top-left corner instead of the
+            // fixedDepth keeps the given depth fixed and draws from the top-left corner instead of the
             // centre.
-            depthB = true;
+            fixedDepth = true;
             height = 0;
         }
 
@@ -218,7 +218,7 @@ namespace GrandClassMelee
 
             // At position.Y 360 with no height, the depth is (1 - 0.5) / 5 + .25 = .35. It always
             // uses 720 as the screen height.
-            if (!depthB)
+            if (!fixedDepth)
                 depth = ((1 - ((position.Y + currentHeight) / 720)) / 5) + .25f;
             base.Update(gameTime);
 
@@ -243,7 +243,7 @@ namespace GrandClassMelee
         {
             // Effects with a given depth are drawn from their top-left corner. The others are
             // centred on position.
-            if (depthB)
+            if (fixedDepth)
                 spriteBatch.Draw(textureImage, new Vector2(position.X, position.Y + currentHeight), new Rectangle(currentFrame * frameSize.X, drawDirection, frameSize.X, frameSize.Y), Color.White, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, depth);
             else
                 spriteBatch.Draw(textureImage, new Vector2(position.X, position.Y + currentHeight), new Rectangle(currentFrame * frameSize.X, drawDirection, frameSize.X, frameSize.Y), Color.White, 0.0f, new Vector2(FrameSize.X / 2, FrameSize.Y / 2), 1.0f, SpriteEffects.None, depth);

@@ -1,4 +1,3 @@
-using GrandClassMelee;
 using Microsoft.Xna.Framework;
 
 namespace GrandClassMelee
@@ -42,7 +41,7 @@ namespace GrandClassMelee
             {
                 // A change with Status.None adjusts a stat; any other status is added for its
                 // duration and ignores the stat fields.
-                if (statChange.Status == Status.None)//checks if this statChange will change a status instead of stat
+                if (statChange.Status == Status.None)//checks if this statChange will change a stat instead of a status
                 {
                     // Target values other than Self, Enemy and Friendly have no effect.
                     switch (Target)

@@ -45,18 +45,18 @@ namespace GrandClassMelee
                 {
                     // The cooldown is given in seconds and stored in milliseconds. A cooldown of
                     // 1.5 gives 1500, or 750 under Halftime.
-                    int InMilliseconds = (int)(Cooldown * 1000);
+                    int cooldownMilliseconds = (int)(Cooldown * 1000);
 
                     if (character.StatusList.Contains(Status.Halftime))
                     {
-                        InMilliseconds /= 2;
+                        cooldownMilliseconds /= 2;
                     }
 
                     // The primary and secondary slots keep separate timers.
                     if (isPrimaryAbility)
-                        character.CoolDownTimer1 = InMilliseconds;
+                        character.CoolDownTimer1 = cooldownMilliseconds;
                     else
-                        character.CoolDownTimer2 = InMilliseconds;
+                        character.CoolDownTimer2 = cooldownMilliseconds;
 
                     // The timer is started before Activate runs.
                     Activate(index, characterManager, isPrimaryAbility);

@@ -27,7 +27,7 @@ namespace GrandClassMelee
         }
 
         
-        public override void Activate(Microsoft.Xna.Framework.PlayerIndex index, CharacterManager characterManager, bool isPrimaryAbility)
+        public override void Activate(PlayerIndex index, CharacterManager characterManager, bool isPrimaryAbility)
         {
             Character player = characterManager.Character(index);
 
@@ -42,8 +42,8 @@ namespace GrandClassMelee
                 if( projectile == ProjectileTexture.Flare)
                 {
                     Point flarePointSize = new Point(241, 241);
-                    int throughWall = 600;
-                    bool collideReact = false;
+                    int lifetime = 600;
+                    bool destroyedOnHit = false;
                     // Flare speed is 1, so its velocity below is 0.001 per axis, making the flare
                     // all but stationary around the caster.
                     float speed = 1;
@@ -51,8 +51,7 @@ namespace GrandClassMelee
                     // The caster gets NoDamage for 0.6 while the flare goes off.
                     characterManager.Character(index).addStatus(Status.NoDamage, 0.6);
                     Vector2 flareVelocity = Vector2.Zero;
-                    Vector2 flarePos;
-                    flarePos = player.MiddlePosition;
+                    Vector2 flarePos = player.MiddlePosition;
 
                     switch (player.Direction)
                     {
@@ -72,80 +71,79 @@ namespace GrandClassMelee
                     // The flare is centred on the caster with no offset and no direction set, and
                     // it does not react to collisions.
                     Effect flareEffect = new ProjectileEffect(StatChanges, this.Target, index, flareTexture,
-                         flarePointSize, 21, flarePos, flareVelocity, throughWall, collideReact, Projectile);
+                         flarePointSize, 21, flarePos, flareVelocity, lifetime, destroyedOnHit, Projectile);
                     characterManager.EffectList.Add(flareEffect);
                 }
                 else
                 {
                     // Defaults below apply to any projectile not matched by a branch that follows.
-                    Vector2 pos;
-                    pos = player.MiddlePosition;
+                    Vector2 pos = player.MiddlePosition;
                     Vector2 vel = Vector2.Zero;
-                    int ricochet = 0;
-                    int numberOfCycles = 4;
-                    int throughWall = 0;
+                    int arcHeight = 0;
+                    int frameCount = 4;
+                    int lifetime = 0;
                     Point projectilePointSize = new Point(39, 39);
                     float speed = 6f;
-                    bool collideReact = true;
+                    bool destroyedOnHit = true;
                 
                     Vector2 muzzleFlashPos = pos;
                     if (projectile == ProjectileTexture.WhiteFire)
                     {
                         projectilePointSize = new Point(66, 66);
-                        numberOfCycles = 12;
+                        frameCount = 12;
                         speed = 20f;
                         // WhiteFire changes FinishCastTime on the ability itself, so the new value
                         // stays for every later cast.
                         FinishCastTime = 400;
-                        collideReact = false;
+                        destroyedOnHit = false;
 
                     }
                     else if (projectile == ProjectileTexture.Arrow)
                     {
                         speed = 15f;
-                        numberOfCycles = 2;
+                        frameCount = 2;
                         projectilePointSize = new Point(25, 25);
                        
-                        // The ability name decides the arrow profile: "Shoot" bounces 8 times,
-                        // passes walls for 400 and flies at 10; any other arrow bounces 3 times,
-                        // passes walls for 800 and keeps speed 15.
+                        // The ability name decides the arrow profile: "Shoot" has arc height 8,
+                        // a lifetime of 400 ms and flies at 10; any other arrow has arc height 3,
+                        // a lifetime of 800 ms and keeps speed 15.
                         if (Name == "Shoot")
                         {
-                            ricochet = 8;
-                            throughWall = 400;
+                            arcHeight = 8;
+                            lifetime = 400;
                             speed = 10f;
                         }
                         else
                         {
-                            ricochet = 3;
-                            throughWall = 800;
+                            arcHeight = 3;
+                            lifetime = 800;
                         }
                         
                        
                     }
                     else if (projectile == ProjectileTexture.Blackfire)
                     {
-                        numberOfCycles = 6;
+                        frameCount = 6;
                         projectilePointSize = new Point(59, 59);
                     }
                     else if (projectile == ProjectileTexture.MagicBolt)
                     {
-                        numberOfCycles = 3;
+                        frameCount = 3;
                         projectilePointSize = new Point(35, 35);
                     }
                     else if (projectile == ProjectileTexture.Trigleam)
                     {
-                        numberOfCycles = 6;
+                        frameCount = 6;
                         projectilePointSize = new Point(57, 57);
                     }
                     else if (projectile == ProjectileTexture.Fireball)
                     {
-                        numberOfCycles = 3;
+                        frameCount = 3;
                         projectilePointSize = new Point(43, 43);
                     }
                     else if (projectile == ProjectileTexture.Scorch)
                     {
-                        numberOfCycles = 3;
+                        frameCount = 3;
                         projectilePointSize = new Point(40, 40);
                     }
 
@@ -154,10 +152,10 @@ namespace GrandClassMelee
                     if (projectile == ProjectileTexture.Fireblast)
                     {
                         FinishCastTime = 500;
-                        throughWall = 14000;
+                        lifetime = 14000;
                         vel = Vector2.Zero;
                         projectilePointSize = new Point(92, 60);
-                        numberOfCycles = 8;
+                        frameCount = 8;
                         switch (player.Direction)
                         {
                             case Direction.down:
@@ -180,15 +178,15 @@ namespace GrandClassMelee
                                 pos.X -= (player.PlayerSprite.Rectangle.Width + projectilePointSize.X / 2);
                                 break;
                         }
-                        collideReact = false;
+                        destroyedOnHit = false;
                     }
                     else if (projectile == ProjectileTexture.LumaPillars)
                     {
                         FinishCastTime = 500;
-                        throughWall = 14000;
+                        lifetime = 14000;
                         vel = Vector2.Zero;
                         projectilePointSize = new Point(80, 64);
-                        // LumaPillars sets no cycle count, so it keeps the default of 4.
+                        // LumaPillars sets no frame count, so it keeps the default of 4.
                         switch (player.Direction)
                         {
                             case Direction.down:
@@ -208,7 +206,7 @@ namespace GrandClassMelee
                                 pos.X -= (player.PlayerSprite.Rectangle.Width + projectilePointSize.X / 2);
                                 break;
                         }
-                        collideReact = false;
+                        destroyedOnHit = false;
                     }
                     else
                     {
@@ -250,7 +248,7 @@ namespace GrandClassMelee
                     characterManager.EffectList.Add(muzzleFlash);
 
                     Effect effect = new ProjectileEffect(StatChanges, this.Target, index, characterManager.ImageManager.GetProjectileTexture(projectile),
-                        projectilePointSize, numberOfCycles, pos, vel, throughWall, collideReact, Projectile, ricochet);
+                        projectilePointSize, frameCount, pos, vel, lifetime, destroyedOnHit, Projectile, arcHeight);
                     // Fireblast and LumaPillars keep the effect's own direction, and every other
                     // shot faces the caster.
                     if(projectile != ProjectileTexture.Fireblast && projectile != ProjectileTexture.LumaPillars)

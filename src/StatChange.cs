@@ -65,12 +65,12 @@ namespace GrandClassMelee
         /// <summary>
         /// A change to a stat.
         /// </summary>
-        public StatChange(Stat stat, double modifier, bool overwrite, double seconds = 0)
+        public StatChange(Stat stat, double modifier, bool isMultiplied, double seconds = 0)
         {
             this.stat = stat;
             this.status = Status.None;
             this.amount = modifier;
-            this.isMultiplied = overwrite;
+            this.isMultiplied = isMultiplied;
             this.duration = seconds;
         }
 

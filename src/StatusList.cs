@@ -28,9 +28,9 @@ namespace GrandClassMelee
         /// ToUpdate set are passed over, and if no entry matches, nothing happens.
         /// </summary>
         public void Remove(Status status){       
-            foreach(TimedStatus g in statusList){
-                if (g.Status == status && !g.ToUpdate){
-                    statusList.Remove(g);
+            foreach(TimedStatus timedStatus in statusList){
+                if (timedStatus.Status == status && !timedStatus.ToUpdate){
+                    statusList.Remove(timedStatus);
                     // The list must not change while the foreach is still running, or the next
                     // step would throw. Breaking right after the single removal avoids that.
                     break;
@@ -47,13 +47,11 @@ namespace GrandClassMelee
             // first foreach would throw.
             List<TimedStatus> statusRemove = new List<TimedStatus>();
             foreach(TimedStatus item in statusList){
-                TimedStatus s = item;
-                if (s.Status == status)
-                    statusRemove.Add(s);
+                if (item.Status == status)
+                    statusRemove.Add(item);
             }
             foreach(TimedStatus item in statusRemove){
-                TimedStatus s = item;
-                statusList.Remove(s);
+                statusList.Remove(item);
             }
         }
         
@@ -61,8 +59,8 @@ namespace GrandClassMelee
         /// True if any entry has this status, ToUpdate included.
         /// </summary>
         public bool Contains(Status status){
-            foreach (TimedStatus g in statusList){
-                if (g.Status == status)
+            foreach (TimedStatus timedStatus in statusList){
+                if (timedStatus.Status == status)
                     return true;
             }
             return false;
