@@ -339,13 +339,13 @@ namespace GrandClassMelee
                         ProjectileEffect projectile = (ProjectileEffect)effect;
                         // The flag starts true and is cleared only when this AI is among the
                         // shooter's friendlies. Only true flags go on to the distance check.
-                        bool isFriendly = true;
+                        bool isHostile = true;
 
                         foreach (Character player in characterManager.FriendlyCharacters(projectile.PlayerIndex))
                             if(player.PlayerNumber == PlayerNumber)
-                                isFriendly = false;
+                                isHostile = false;
 
-                        if (isFriendly)
+                        if (isHostile)
                             if (Vector2.Distance(this.Position, projectile.Position) < distance)
                             {
                                 distance = Vector2.Distance(this.Position, projectile.Position);
@@ -528,17 +528,16 @@ namespace GrandClassMelee
                 // The +100 and modulo still give an index below Count. An empty job list makes the
                 // modulo throw.
                 currentJob = newNextJobs.ElementAt(random.Next(newNextJobs.Count + 100) % newNextJobs.Count);
-                List<Character> temporaryCharacterList = characterManager.EveryCharacter;
-                bool repeatingJob = true;
+                bool isUniqueJob = true;
                 // Only players with a lower number are checked, so each AI avoids the jobs already
                 // taken by those set up before it.
                 for (int playerNumber = 0; playerNumber < (int)PlayerNumber; playerNumber++)
                     if (characterManager.isPlaying[playerNumber] > 0)
                         if (characterManager.Character((PlayerIndex)playerNumber).Job == currentJob)
-                            repeatingJob = false;
+                            isUniqueJob = false;
                 // The flag is true when no earlier player holds this job, and that ends the
                 // retries. After ten tries the last pick is kept even if it repeats.
-                if (repeatingJob)
+                if (isUniqueJob)
                 {
                     break;
                 }
@@ -795,14 +794,14 @@ namespace GrandClassMelee
             movementMood = RandomMood;
             // A mood lasts 1000 ms longer on Easy and 500 ms shorter on Hard. StayStill gets only
             // half of this change, so on Hard it lasts 250 to 749 ms.
-            int easyDifficultyDuration = 0;
+            int difficultyDuration = 0;
             switch (difficulty)
             {
                 case Difficulty.Easy:
-                    easyDifficultyDuration = 1000;
+                    difficultyDuration = 1000;
                     break;
                 case Difficulty.Hard:
-                    easyDifficultyDuration = -500;
+                    difficultyDuration = -500;
                     break;
                 default:
                     break;
@@ -810,19 +809,19 @@ namespace GrandClassMelee
             switch (movementMood)
             {
                 case MovementMood.StayStill:
-                    timeUntilNextMoodChange = random.Next(500) + 500 + easyDifficultyDuration / 2;
+                    timeUntilNextMoodChange = random.Next(500) + 500 + difficultyDuration / 2;
                     break;
                 case MovementMood.GetLeft:
-                    timeUntilNextMoodChange = random.Next(2000) + 1000 + easyDifficultyDuration;
+                    timeUntilNextMoodChange = random.Next(2000) + 1000 + difficultyDuration;
                     break;
                 case MovementMood.GetRight:
-                    timeUntilNextMoodChange = random.Next(2000) + 1000 + easyDifficultyDuration;
+                    timeUntilNextMoodChange = random.Next(2000) + 1000 + difficultyDuration;
                     break;
                 case MovementMood.GetClose:
-                    timeUntilNextMoodChange = random.Next(3000) + 1000 + easyDifficultyDuration;
+                    timeUntilNextMoodChange = random.Next(3000) + 1000 + difficultyDuration;
                     break;
                 case MovementMood.GetRange:
-                    timeUntilNextMoodChange = random.Next(500) + 500 + easyDifficultyDuration;
+                    timeUntilNextMoodChange = random.Next(500) + 500 + difficultyDuration;
                     break;
             }
         }
@@ -988,7 +987,7 @@ namespace GrandClassMelee
             // faces the closest enemy.
             if (move != null)
                 setNextLookingDir(DirectionToClosestPlayer);
-            bool isChangingDir = ((Direction?)(move) != Direction) || (move == null);
+            bool isChangingDir = (move != Direction) || (move == null);
 
             // tryingToCast is never set true in this class, so movement is never blocked here.
             if (!tryingToCast || DistanceToClosestTarget < 80.0f)

@@ -41,7 +41,7 @@ namespace GrandClassMelee
             origin.Y += (variation / 6 + 10);
             // variation / 10 is integer division, so the speed goes up in steps. The spin below
             // uses float division.
-            float speed = (variation / 10 + 4) * (float)3/(float)4;
+            float speed = (variation / 10 + 4) * 3f / 4f;
             if (isCloud)
                 speed /= 8;
             float speed2 = speed / 4;
@@ -93,7 +93,7 @@ namespace GrandClassMelee
             {
                 direction = newDirection;
                 int variation = random.Next(60);
-                float speed = (variation / 10 + 4) * (float)3 / (float)4;
+                float speed = (variation / 10 + 4) * 3f / 4f;
                 if (isCloud)
                     speed /= 8;
                 float speed2 = speed / 4;

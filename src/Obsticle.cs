@@ -35,7 +35,7 @@ namespace GrandClassMelee
         SpriteEffects spriteEffects;
         Rectangle drawRectangle;
 
-        float x;
+        float depthOffset;
         
         public Vector2 Position { get; set; }
 
@@ -54,23 +54,23 @@ namespace GrandClassMelee
             get
             {
                 // With clientBounds height 720, HitPosition.Y 400 and hit height 40, this gives (1
-                // - 360/720) / 5 + .202 = .302, plus x.
+                // - 360/720) / 5 + .202 = .302, plus depthOffset.
                 if (CanCollide)
-                    return ((1f - ((HitPosition.Y - Rectangle.Height) / clientBounds.Height)) / 5f) + .202f + x;
+                    return ((1f - ((HitPosition.Y - Rectangle.Height) / clientBounds.Height)) / 5f) + .202f + depthOffset;
                 else
                     return .6f;
             }
         }
 
-        public Obsticle(Rectangle clientBounds, Rectangle drawRectangle, Vector2 position, Rectangle hitRectangle, SpriteEffects spriteEffects, int x)
+        public Obsticle(Rectangle clientBounds, Rectangle drawRectangle, Vector2 position, Rectangle hitRectangle, SpriteEffects spriteEffects, int depthRank)
         {
             this.clientBounds = clientBounds;
             Position = position;
             this.hitRectangle = hitRectangle;
             this.spriteEffects = spriteEffects;
             this.drawRectangle = drawRectangle;
-            // This small per-obstacle offset breaks depth ties. An x of 5 adds 0.0005.
-            this.x = x / 10000f;
+            // This small per-obstacle offset breaks depth ties. A depthRank of 5 adds 0.0005.
+            this.depthOffset = depthRank / 10000f;
         }
 
         public void Draw(GameTime gameTime, Texture2D texture, SpriteBatch spriteBatch)

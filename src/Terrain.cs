@@ -69,8 +69,7 @@ namespace GrandClassMelee
         {
             // Next(4) returns 0 to 3, so every case below is reachable and the fallback after the
             // switch is never hit.
-            int randInt = random.Next(4);
-            switch (randInt)
+            switch (random.Next(4))
             {
                 case 0: return Direction.up;
                 case 1: return Direction.down;
@@ -262,13 +261,13 @@ namespace GrandClassMelee
         void GenerateObsticles(int minObj, int maxObj)
         {
             // Determine the number of obsticles.
-            int num = random.Next(maxObj - minObj) + minObj;
+            int obsticleCount = random.Next(maxObj - minObj) + minObj;
 
             // For the specified number...
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < obsticleCount; i++)
             {
                 // For each obstacle, tries stop after 100 misses, so a densely watered map can end
-                // up with fewer obstacles than num.
+                // up with fewer obstacles than obsticleCount.
                 int j = 0;
                 // Give it up to 100 chances to pick a random spot and not intersect the river map.
                 while (true)
@@ -339,43 +338,43 @@ namespace GrandClassMelee
 
             // Now, check for obsticle collisions.
             List<Obsticle> excludedObsticles = new List<Obsticle>();
-            // Each overlapping pair is seen twice, in both orders. On the second visit obj is
+            // Each overlapping pair is seen twice, in both orders. On the second visit obsticle is
             // already excluded, so only one of each pair ends up removed. With chains of
             // overlaps, the result depends on list order.
-            foreach (Obsticle obj in obsticles)
+            foreach (Obsticle obsticle in obsticles)
             {
                 // Check against each obsticle in the list.
-                foreach (Obsticle obj2 in obsticles)
+                foreach (Obsticle other in obsticles)
                     // If it's not the same obsticle.
-                    if (obj != obj2)
+                    if (obsticle != other)
                     {
                         // Copy the rectangles, inflate them so the minimum distance
                         // between the two is 20 pixels away, and check the intersection.
-                        Rectangle r1 = obj.Rectangle;
+                        Rectangle r1 = obsticle.Rectangle;
                         // Each rectangle is inflated by 10 on every side, so obstacles closer than
                         // 20 pixels count as overlapping.
-                        Rectangle r2 = obj2.Rectangle;
+                        Rectangle r2 = other.Rectangle;
                         r1.Inflate(10, 10);
                         r2.Inflate(10, 10);
                         if (r1.Intersects(r2))
-                            // If the excluded list already has obj, obj2 stays...
-                            if (excludedObsticles.Contains(obj))
+                            // If the excluded list already has obsticle, other stays...
+                            if (excludedObsticles.Contains(obsticle))
                             {
-                                // Take obj2 off the list...
-                                excludedObsticles.Remove(obj2);
-                                // Add Obj 1.
-                                excludedObsticles.Add(obj);
+                                // Take other off the list...
+                                excludedObsticles.Remove(other);
+                                // Add obsticle.
+                                excludedObsticles.Add(obsticle);
                             }
                             else
-                                // Add obj2 to the list.
-                                excludedObsticles.Add(obj2);
+                                // Add other to the list.
+                                excludedObsticles.Add(other);
                     }
             }
 
             // Step through the excluded obsticles...
-            foreach (Obsticle obj in excludedObsticles)
+            foreach (Obsticle obsticle in excludedObsticles)
                 // Remove it.
-                obsticles.Remove(obj);
+                obsticles.Remove(obsticle);
             // We now have a list of obsticles professing a minimum distance between one another.
         }
 
