@@ -240,18 +240,16 @@ namespace GrandClassMelee
                     timeSinceLeaf = 0;
                 }
 
-                List<Sprite> foliageToDelete = new List<Sprite>();
+                List<Foliage> foliageToDelete = new List<Foliage>();
                 foreach (Foliage foliage in Foliage)
                 {
-                    Foliage l = foliage;
-                    l.Update(gameTime);
-                    l.ChangeDirection(ScreenManager.weatherDirection);
-                    if (l.isOffscreen) foliageToDelete.Add(l);
+                    foliage.Update(gameTime);
+                    foliage.ChangeDirection(ScreenManager.weatherDirection);
+                    if (foliage.isOffscreen) foliageToDelete.Add(foliage);
                 }
 
-                foreach (Sprite item in foliageToDelete)
+                foreach (Foliage l in foliageToDelete)
                 {
-                    Foliage l = (Foliage)item;
                     Foliage.Remove(l);
                 }
 
@@ -260,22 +258,21 @@ namespace GrandClassMelee
 
                 foreach (Effect effect in EffectList)
                 {
-                    Effect n = effect;
-                    n.Update(gameTime);
+                    effect.Update(gameTime);
                     // An effect that has moved more than one frame size past any window edge only
                     // expires. Expired effects are removed without the impact effects that
                     // effectsToDelete spawns.
-                    if (n.Position.X < -n.FrameSize.X || n.Position.Y < -n.FrameSize.Y
-                            || n.Position.X > ScreenManager.windowWidth + n.FrameSize.X || n.Position.Y > ScreenManager.windowHeight + n.FrameSize.Y)
-                    { if (!effectsToExpire.Contains(n)) effectsToExpire.Add(n); }
+                    if (effect.Position.X < -effect.FrameSize.X || effect.Position.Y < -effect.FrameSize.Y
+                            || effect.Position.X > ScreenManager.windowWidth + effect.FrameSize.X || effect.Position.Y > ScreenManager.windowHeight + effect.FrameSize.Y)
+                    { if (!effectsToExpire.Contains(effect)) effectsToExpire.Add(effect); }
 
                     // Contains keeps an effect from being queued twice, because several tests in
                     // one pass can flag the same effect.
-                    if (n.ToBeDeleted) { if (!effectsToDelete.Contains(n)) effectsToDelete.Add(n); }
+                    if (effect.ToBeDeleted) { if (!effectsToDelete.Contains(effect)) effectsToDelete.Add(effect); }
 
-                    if (n is BeamEffect)
+                    if (effect is BeamEffect)
                     {
-                        BeamEffect b = (BeamEffect)n;
+                        BeamEffect b = (BeamEffect)effect;
 
                         List<Character> characters;
 
@@ -290,67 +287,64 @@ namespace GrandClassMelee
                                 break;
                         }
 
-                        foreach (Character c in characters)
+                        foreach (Character target in characters)
                         {
-                            Character test = c;
                             // A leaping character is not touched by beams.
-                            if (b.BeamRectangle.Intersects(test.PlayerSprite.Rectangle) && !test.Leaping)
+                            if (b.BeamRectangle.Intersects(target.PlayerSprite.Rectangle) && !target.Leaping)
                             {
                                 // The knockback direction runs from the beam's owner to the
                                 // target.
-                                Vector2 vector = test.Position - CharacterManager.Character(b.PlayerIndex).Position;
+                                Vector2 vector = target.Position - CharacterManager.Character(b.PlayerIndex).Position;
                                 vector.Normalize();
 
-                                if (test.CharacterState != CharacterState.Dying && test.CharacterState != CharacterState.Dead) test.Direction = OppositeDirection(b.Direction);
+                                if (target.CharacterState != CharacterState.Dying && target.CharacterState != CharacterState.Dead) target.Direction = OppositeDirection(b.Direction);
 
                                 foreach (StatChange change in b.statChanges)
                                 {
-                                    StatChange line = change;
                                     // A health change from an enemy-targeted beam is applied
                                     // negated, so a positive Amount in the stat list acts as
                                     // damage. A friendly beam applies Amount as it stands.
-                                    if (line.Stat == Stat.Health && b.target == Target.Enemy)
+                                    if (change.Stat == Stat.Health && b.target == Target.Enemy)
                                     {
                                         // The impact effect spawns only when Struck reports that
                                         // the hit landed.
-                                        if (test.Struck(vector, line.Stat, line.Duration, -line.Amount, line.IsMultiplied, line.Stat == Stat.Health,true))
+                                        if (target.Struck(vector, change.Stat, change.Duration, -change.Amount, change.IsMultiplied, change.Stat == Stat.Health,true))
                                         {
                                             switch (b.Beam)
                                             {
                                                 // Impact effects go to CharacterManager.EffectList.
                                                 // They are merged into this screen's list later in
                                                 // the same update.
-                                                case ProjectileTexture.WhiteFire: CharacterManager.EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.WhiteFireExplosion), new Point(45, 45), 5, test.MiddlePosition, Vector2.Zero, 0, true));
+                                                case ProjectileTexture.WhiteFire: CharacterManager.EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.WhiteFireExplosion), new Point(45, 45), 5, target.MiddlePosition, Vector2.Zero, 0, true));
                                                     break;
-                                                case ProjectileTexture.KaiBeam: CharacterManager.EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.KaiBeamExplosion), new Point(45, 45), 5, test.MiddlePosition, Vector2.Zero, 0, true));
+                                                case ProjectileTexture.KaiBeam: CharacterManager.EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.KaiBeamExplosion), new Point(45, 45), 5, target.MiddlePosition, Vector2.Zero, 0, true));
                                                     break;
-                                                case ProjectileTexture.Shadowblast: CharacterManager.EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.ShadowblastExplosion), new Point(45, 45), 5, test.MiddlePosition, Vector2.Zero, 0, true));
+                                                case ProjectileTexture.Shadowblast: CharacterManager.EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.ShadowblastExplosion), new Point(45, 45), 5, target.MiddlePosition, Vector2.Zero, 0, true));
                                                     break;
                                             }
                                         }
                                     }
                                     else
-                                        test.Struck(vector, line.Stat, line.Duration, line.Amount, line.IsMultiplied, line.Stat == Stat.Health,true);
+                                        target.Struck(vector, change.Stat, change.Duration, change.Amount, change.IsMultiplied, change.Stat == Stat.Health,true);
                                 }
                             }
                         }
                     }
 
-                    if (n is ProjectileEffect)
+                    if (effect is ProjectileEffect)
                     {
-                        ProjectileEffect p = (ProjectileEffect)n;
+                        ProjectileEffect p = (ProjectileEffect)effect;
                         // Projectiles at currentHeight -25 or below are skipped for both obstacle
                         // and character collision.
                         if (p.currentHeight > -25)
                         {
                             foreach (Obsticle o in Obsticles)
                             {
-                                Obsticle s = o;
                                 // Only projectiles flagged isDestroyed are removed on contact with
                                 // a collidable obstacle. The other projectiles pass through.
-                                if (s.CanCollide && p.isDestroyed)
-                                    if (p.Rectangle.Intersects(s.Rectangle))
-                                        if (!effectsToDelete.Contains(n)) effectsToDelete.Add(n);
+                                if (o.CanCollide && p.isDestroyed)
+                                    if (p.Rectangle.Intersects(o.Rectangle))
+                                        if (!effectsToDelete.Contains(effect)) effectsToDelete.Add(effect);
                             }
 
                             List<Character> characters;
@@ -366,11 +360,10 @@ namespace GrandClassMelee
                                     break;
                             }
 
-                            foreach (Character c in characters)
+                            foreach (Character target in characters)
                             {
-                                Character test = c;
 
-                                if(test.CharacterState != CharacterState.Dead)
+                                if(target.CharacterState != CharacterState.Dead)
                                 {
 
                                 bool hit = true;
@@ -379,8 +372,8 @@ namespace GrandClassMelee
                                 // the Deflect status, the projectile overlaps the weapon, and its
                                 // deflectTimer has run out. The four listed projectile types can
                                 // never be deflected.
-                                if (test.CharacterState == CharacterState.Attacking && test.StatusList.Contains(Status.Deflect)
-                                    && p.Rectangle.Intersects(test.WeaponSprite.Rectangle) && p.deflectTimer <= 0
+                                if (target.CharacterState == CharacterState.Attacking && target.StatusList.Contains(Status.Deflect)
+                                    && p.Rectangle.Intersects(target.WeaponSprite.Rectangle) && p.deflectTimer <= 0
                                     && p.Projectile != ProjectileTexture.Fireblast
                                     && p.Projectile != ProjectileTexture.LumaPillars
                                     && p.Projectile != ProjectileTexture.Flare
@@ -392,9 +385,9 @@ namespace GrandClassMelee
                                     // If the deflector faces a different way than the projectile
                                     // travels, the projectile is sent along the deflector's facing
                                     // at its old speed. Otherwise it keeps its vector.
-                                    if (test.Direction != p.Direction)
+                                    if (target.Direction != p.Direction)
                                     {
-                                        switch (test.Direction)
+                                        switch (target.Direction)
                                         {
                                             case Direction.up: { newVector = new Vector2(0, -newSpeed); break; }
                                             case Direction.down: { newVector = new Vector2(0, newSpeed); break; }
@@ -409,8 +402,8 @@ namespace GrandClassMelee
                                     // Ownership passes to the deflector, so the projectile's Enemy
                                     // or Friendly targeting is judged from the new owner from then
                                     // on.
-                                    p.PlayerIndex = test.PlayerNumber;
-                                    p.Direction = test.Direction;
+                                    p.PlayerIndex = target.PlayerNumber;
+                                    p.Direction = target.Direction;
                                     p.MovementVector = newVector;
                                     // The 200 ms deflectTimer keeps the same projectile from being
                                     // deflected again on the next updates while it still overlaps
@@ -420,11 +413,11 @@ namespace GrandClassMelee
                                     SoundManager.PlaySound(GameSound.Deflect);
                                 }
 
-                                if (hit && p.Rectangle.Intersects(test.PlayerSprite.Rectangle))
+                                if (hit && p.Rectangle.Intersects(target.PlayerSprite.Rectangle))
                                 {
                                     // This continue moves on to the next character, so a leaping
                                     // character is neither hit nor able to consume the projectile.
-                                    if(test.Leaping) continue;
+                                    if(target.Leaping) continue;
 
                                     Vector2 vector;
 
@@ -432,26 +425,25 @@ namespace GrandClassMelee
                                     // heading. Knockback then points from the projectile's middle
                                     // to the target's middle instead.
                                     if (p.MovementVector.Length() >= 1) vector = p.MovementVector;
-                                    else vector = test.MiddlePosition - p.MiddlePosition;
+                                    else vector = target.MiddlePosition - p.MiddlePosition;
                                     vector.Normalize();
 
-                                    if (test.CharacterState != CharacterState.Dying && test.CharacterState != CharacterState.Dead) test.Direction = OppositeDirection(p.Direction);
+                                    if (target.CharacterState != CharacterState.Dying && target.CharacterState != CharacterState.Dead) target.Direction = OppositeDirection(p.Direction);
 
                                     foreach (StatChange change in p.statChanges)
                                     {
-                                        StatChange line = change;
                                         // As with beams, health from an enemy-targeted projectile
                                         // is negated to act as damage.
-                                        if (line.Stat == Stat.Health && p.target == Target.Enemy)
-                                            test.Struck(vector, line.Stat, line.Duration, -line.Amount, line.IsMultiplied, line.Stat == Stat.Health, true);
+                                        if (change.Stat == Stat.Health && p.target == Target.Enemy)
+                                            target.Struck(vector, change.Stat, change.Duration, -change.Amount, change.IsMultiplied, change.Stat == Stat.Health, true);
                                         else
-                                            test.Struck(vector, line.Stat, line.Duration, line.Amount, line.IsMultiplied, line.Stat == Stat.Health, true);
+                                            target.Struck(vector, change.Stat, change.Duration, change.Amount, change.IsMultiplied, change.Stat == Stat.Health, true);
 
                                     }
                                     // Only projectiles flagged isDestroyed are removed after
                                     // hitting a character. The others can go on to hit more
                                     // targets.
-                                    if (!effectsToDelete.Contains(n) && p.isDestroyed) effectsToDelete.Add(n);
+                                    if (!effectsToDelete.Contains(effect) && p.isDestroyed) effectsToDelete.Add(effect);
                                     }
                                     
                                 }
@@ -465,39 +457,38 @@ namespace GrandClassMelee
                 // case are removed with no impact effect.
                 foreach (Effect effect in effectsToDelete)
                 {
-                    Effect d = effect;
-                    if (d is ProjectileEffect)
+                    if (effect is ProjectileEffect)
                     {
-                        ProjectileEffect p = (ProjectileEffect)d;
+                        ProjectileEffect p = (ProjectileEffect)effect;
                         switch (p.Projectile)
                         {
                             case ProjectileTexture.Arrow:
                                 {
-                                    EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.ArrowExplosion), new Point(45, 45), 5, d.Position, Vector2.Zero, 0, true));
+                                    EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.ArrowExplosion), new Point(45, 45), 5, effect.Position, Vector2.Zero, 0, true));
                                     
                                     break;
                                 }
                             case ProjectileTexture.Scorch:
                                 {
-                                    EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.RoundExplosion), new Point(45, 45), 5, d.Position, p.MovementVector / 8f, 0, true));
+                                    EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.RoundExplosion), new Point(45, 45), 5, effect.Position, p.MovementVector / 8f, 0, true));
                                     SoundManager.PlaySound(GameSound.Fizzle);
                                     break;
                                 }
                             case ProjectileTexture.Fireball:
                                 {
-                                    EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.Explosion), new Point(45, 45), 5, d.Position, p.MovementVector / 8, 0, true));
+                                    EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.Explosion), new Point(45, 45), 5, effect.Position, p.MovementVector / 8, 0, true));
                                     SoundManager.PlaySound(GameSound.Fizzle);
                                     break;
                                 }
                             case ProjectileTexture.MagicBolt:
                                 {
-                                    EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.SmokeExplosion), new Point(45, 45), 5, d.Position, p.MovementVector / 8, 0, true));
+                                    EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.SmokeExplosion), new Point(45, 45), 5, effect.Position, p.MovementVector / 8, 0, true));
                                     SoundManager.PlaySound(GameSound.Fizzle);
                                     break;
                                 }
                             case ProjectileTexture.Blackfire:
                                 {
-                                    Effect e = new Effect(ImageManager.GetEffectTexture(EffectTexture.LineExplosion), new Point(61, 61), 7, d.Position, p.MovementVector / 8, 0, true);
+                                    Effect e = new Effect(ImageManager.GetEffectTexture(EffectTexture.LineExplosion), new Point(61, 61), 7, effect.Position, p.MovementVector / 8, 0, true);
                                     e.Direction = p.Direction;
                                     EffectList.Add(e);
                                     SoundManager.PlaySound(GameSound.Fizzle);
@@ -505,7 +496,7 @@ namespace GrandClassMelee
                                 }
                             case ProjectileTexture.Trigleam:
                                 {
-                                    Effect e = new Effect(ImageManager.GetEffectTexture(EffectTexture.TriangleExplosion), new Point(61, 61), 5, d.Position, p.MovementVector / 8, 0, true);
+                                    Effect e = new Effect(ImageManager.GetEffectTexture(EffectTexture.TriangleExplosion), new Point(61, 61), 5, effect.Position, p.MovementVector / 8, 0, true);
                                     e.Direction = p.Direction;
                                     EffectList.Add(e);
                                     SoundManager.PlaySound(GameSound.Fizzle);
@@ -513,13 +504,13 @@ namespace GrandClassMelee
                                 }
                             case ProjectileTexture.Fireblast:
                                 {
-                                    EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.SmokeyGroundExplosion), new Point(92, 60), 5, d.Position, p.MovementVector / 8, 0, true));
+                                    EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.SmokeyGroundExplosion), new Point(92, 60), 5, effect.Position, p.MovementVector / 8, 0, true));
                                     SoundManager.PlaySound(GameSound.Fizzle);
                                     break;
                                 }
                             case ProjectileTexture.LumaPillars:
                                 {
-                                    EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.SmokeyGroundExplosion), new Point(92, 60), 5, d.Position, p.MovementVector / 8, 0, true));
+                                    EffectList.Add(new Effect(ImageManager.GetEffectTexture(EffectTexture.SmokeyGroundExplosion), new Point(92, 60), 5, effect.Position, p.MovementVector / 8, 0, true));
                                     SoundManager.PlaySound(GameSound.Fizzle);
                                     break;
                                 }
@@ -527,13 +518,12 @@ namespace GrandClassMelee
                     }
                     // Removal happens after the pass over EffectList, so the list is never changed
                     // while it is being enumerated.
-                    EffectList.Remove(d);
+                    EffectList.Remove(effect);
                 }
 
                 foreach (Effect effect in effectsToExpire)
                 {
-                    Effect d = effect;
-                    EffectList.Remove(d);
+                    EffectList.Remove(effect);
                 }
 
 
@@ -550,13 +540,12 @@ namespace GrandClassMelee
                     // value passes 4.
                     ScreenManager.currentSeason++;
 
-                    foreach (Character s in CharacterManager.EveryCharacter)
+                    foreach (Character character in CharacterManager.EveryCharacter)
                     {
-                        Character r = s;
-                        if (r.MovingSound != null) r.MovingSound.Stop();
+                        if (character.MovingSound != null) character.MovingSound.Stop();
                     }
 
-                    if ((int)ScreenManager.currentSeason > 4) ScreenManager.currentSeason = Season.Spring;
+                    if (ScreenManager.currentSeason > Season.Winter) ScreenManager.currentSeason = Season.Spring;
                     // Clearing isUpdateable stops all later updates of this screen. This keeps
                     // ScoringScreen from being added again on following frames.
                     isUpdateable = false;
@@ -570,14 +559,13 @@ namespace GrandClassMelee
             {
                 MusicManager.ChangeSong(GameMusic.Menu2);
                 SoundManager.RemoveSound(GameSound.Wind);
-                foreach (Character s in CharacterManager.EveryCharacter)
+                foreach (Character character in CharacterManager.EveryCharacter)
                 {
-                    Character r = s;
-                    if (r.MovingSound != null) r.MovingSound.Stop();
+                    if (character.MovingSound != null) character.MovingSound.Stop();
                 }
 
                 ScreenManager.currentSeason++;
-                if ((int)ScreenManager.currentSeason > 4) ScreenManager.currentSeason = Season.Spring;
+                if (ScreenManager.currentSeason > Season.Winter) ScreenManager.currentSeason = Season.Spring;
                 isUpdateable = false;
                 ScreenManager.AddScreen(new ScoringScreen(roundNumber, CharacterManager.Winner), null);
             }
@@ -597,17 +585,17 @@ namespace GrandClassMelee
                     if (c.CoolDownTimer1 <= 0)
                     {
                         cast1[(int)c.PlayerNumber] = true;
-                        Vector2 vect = Vector2.Zero;
+                        Vector2 healthPosition = Vector2.Zero;
                         switch (c.PlayerNumber)
                         {
-                            case 0: vect = new Vector2(140, 30); break;
-                            case PlayerIndex.Two: vect = new Vector2(65 + windowWidth / 2, 30); break;
-                            case PlayerIndex.Three: vect = new Vector2(140, windowHeight - 56); break;
-                            case PlayerIndex.Four: vect = new Vector2(65 + windowWidth / 2, windowHeight - 56); break;
+                            case PlayerIndex.One: healthPosition = new Vector2(140, 30); break;
+                            case PlayerIndex.Two: healthPosition = new Vector2(65 + windowWidth / 2, 30); break;
+                            case PlayerIndex.Three: healthPosition = new Vector2(140, windowHeight - 56); break;
+                            case PlayerIndex.Four: healthPosition = new Vector2(65 + windowWidth / 2, windowHeight - 56); break;
                         }
                         // The offset 387 matches where Draw puts the primary frame:
                         // healthPosition.X + 390 - 3. The Y offset matches too: +3 - 11 = -8.
-                        Vector2 vector = new Vector2(vect.X + 387, vect.Y - 8);
+                        Vector2 vector = new Vector2(healthPosition.X + 387, healthPosition.Y - 8);
                         EffectList.Add(new Effect(ImageManager.GetMenuTexture(MenuTexture.CastbarFrameBlue), new Point(66, 34), 5, vector, Vector2.Zero, 0, true));
 
                     }
@@ -620,18 +608,18 @@ namespace GrandClassMelee
                 {
                     if (c.CoolDownTimer2 <= 0)
                     {
-                        Vector2 vect = Vector2.Zero;
+                        Vector2 healthPosition = Vector2.Zero;
                         cast2[(int)c.PlayerNumber] = true;
                         switch (c.PlayerNumber)
                         {
-                            case 0: vect = new Vector2(140, 30); break;
-                            case PlayerIndex.Two: vect = new Vector2(65 + windowWidth / 2, 30); break;
-                            case PlayerIndex.Three: vect = new Vector2(140, windowHeight - 56); break;
-                            case PlayerIndex.Four: vect = new Vector2(65 + windowWidth / 2, windowHeight - 56); break;
+                            case PlayerIndex.One: healthPosition = new Vector2(140, 30); break;
+                            case PlayerIndex.Two: healthPosition = new Vector2(65 + windowWidth / 2, 30); break;
+                            case PlayerIndex.Three: healthPosition = new Vector2(140, windowHeight - 56); break;
+                            case PlayerIndex.Four: healthPosition = new Vector2(65 + windowWidth / 2, windowHeight - 56); break;
                         }
                         // The offset 276 puts the flash over the secondary cast bar frame, which
                         // Draw places from healthPosition.X + 280.
-                        Vector2 vector = new Vector2(vect.X + 276, vect.Y - 8);
+                        Vector2 vector = new Vector2(healthPosition.X + 276, healthPosition.Y - 8);
                         EffectList.Add(new Effect(ImageManager.GetMenuTexture(MenuTexture.CastbarFrameYellow), new Point(66, 34), 5, vector, Vector2.Zero, 0, true));
                     }
                 }
@@ -642,25 +630,25 @@ namespace GrandClassMelee
                 {
                     // Wind pushes each living character that lacks WeatherImmune by 0.2, 0.6 or 1
                     // pixel per update for weak, medium or strong wind.
-                    if (ScreenManager.weather != 0 && !c.StatusList.Contains(Status.WeatherImmune))
+                    if (ScreenManager.weather != WeatherStrength.None && !c.StatusList.Contains(Status.WeatherImmune))
                     {
-                        float chance;
+                        float windPush;
                         switch (ScreenManager.weather)
                         {
-                            case WeatherStrength.Strong: chance = 1f; break;
-                            case WeatherStrength.Medium: chance = .6f; break;
-                            case WeatherStrength.Weak: chance = .2f; break;
-                            default: chance = 0; break;
+                            case WeatherStrength.Strong: windPush = 1f; break;
+                            case WeatherStrength.Medium: windPush = .6f; break;
+                            case WeatherStrength.Weak: windPush = .2f; break;
+                            default: windPush = 0; break;
                         }
 
                         Vector2 vect = c.Position;
 
                         switch (ScreenManager.weatherDirection)
                         {
-                            case Direction.down: vect.Y += chance; break;
-                            case Direction.up: vect.Y -= chance; break;
-                            case Direction.left: vect.X -= chance; break;
-                            case Direction.right: vect.X += chance; break;
+                            case Direction.down: vect.Y += windPush; break;
+                            case Direction.up: vect.Y -= windPush; break;
+                            case Direction.left: vect.X -= windPush; break;
+                            case Direction.right: vect.X += windPush; break;
                         }
                         c.Position = vect;
                     }
@@ -702,8 +690,7 @@ namespace GrandClassMelee
                             if (c.MovingSound != null)
                                 c.MovingSound.Dispose();
                             c.isWater = true;
-                            SoundEffectInstance effect = waterSound.CreateInstance();
-                            c.MovingSound = effect;
+                            c.MovingSound = waterSound.CreateInstance();
                             c.MovingSound.Volume = SoundManager.Volume;
                             c.MovingSound.IsLooped = true;
                             c.MovingSound.Play();
@@ -719,8 +706,7 @@ namespace GrandClassMelee
                             if (c.MovingSound != null)
                                 c.MovingSound.Dispose();
                             c.isGrass = true;
-                            SoundEffectInstance effect = grassSound.CreateInstance();
-                            c.MovingSound = effect;
+                            c.MovingSound = grassSound.CreateInstance();
                             c.MovingSound.IsLooped = true;
                             c.MovingSound.Volume = SoundManager.Volume;
                             c.MovingSound.Play();
@@ -743,9 +729,8 @@ namespace GrandClassMelee
 
                     //Combat
 
-                    foreach (Character p in CharacterManager.EnemyCharacters(c.PlayerNumber))
+                    foreach (Character enemy in CharacterManager.EnemyCharacters(c.PlayerNumber))
                     {
-                        Character enemy = p;
                         Rectangle EnemyPlayerRectangle = enemy.PlayerSprite.Rectangle;
                         Rectangle EnemyWeaponRectangle;
 
@@ -791,12 +776,10 @@ namespace GrandClassMelee
                                 if (c.StatusList.Contains(Status.KnockbackBig))
                                     vector = vector * .01f;
 
-                                bool test = true;
-
                                 // A true result from Struck means the hit landed. Only then do
                                 // ReflectDamage, Subduction and the Strike and Hit ability
                                 // triggers apply.
-                                if (enemy.Struck(-vector, Stat.Health, time, damage, false, test, (c.CharacterState == CharacterState.PhysicalAbility)))
+                                if (enemy.Struck(-vector, Stat.Health, time, damage, false, true, (c.CharacterState == CharacterState.PhysicalAbility)))
                                 {
                                     c.hasHit = true;
                                     if (enemy.StatusList.Contains(Status.ReflectDamage))
@@ -878,17 +861,15 @@ namespace GrandClassMelee
 
                     List<Obsticle> relevantObsticles = new List<Obsticle>();
 
-                    foreach (Obsticle o in Obsticles)
+                    foreach (Obsticle obst in Obsticles)
                     {
-                        Obsticle obst = o;
                         // Only obstacles within 200 pixels of the character's position are tested
                         // for collision.
                         if (Vector2.Distance(c.Position, obst.Position) <= 200) relevantObsticles.Add(obst);
                     }
 
-                    foreach (Obsticle o in relevantObsticles)
+                    foreach (Obsticle obst in relevantObsticles)
                     {
-                        Obsticle obst = o;
                         if (obst.CanCollide)
                         {
                             Rectangle obstRectangle = obst.Rectangle;
@@ -911,20 +892,17 @@ namespace GrandClassMelee
                         }
                     }
 
-                    foreach (Character obstCharacter in characterList)
+                    foreach (Character other in characterList)
                     {
-                        Character obst = obstCharacter;
-                        Rectangle obstRectangle = obst.PlayerSprite.Rectangle;
-
-                        if (c != obst) if (c.PlayerSprite.Rectangle.Intersects(obst.PlayerSprite.Rectangle) && !c.Leaping && !obst.Leaping)
+                        if (c != other) if (c.PlayerSprite.Rectangle.Intersects(other.PlayerSprite.Rectangle) && !c.Leaping && !other.Leaping)
                             {
                                 // Two overlapping bodies are pushed apart by a quarter of a unit
                                 // vector each per update. Every pair is handled twice, once from
                                 // each side.
-                                Vector2 vector = c.Position - obst.Position;
+                                Vector2 vector = c.Position - other.Position;
                                 vector.Normalize();
                                 c.forceMove(vector / 4);
-                                obst.forceMove(-vector / 4);
+                                other.forceMove(-vector / 4);
                             }
                     }
                 }
@@ -974,7 +952,7 @@ namespace GrandClassMelee
                 {
                     // Each player's HUD corner is fixed by PlayerIndex. The player box frame comes
                     // from row 60 × player number of the players texture.
-                    case 0: healthPosition = new Vector2(140, 30); playerBoxPosition = new Vector2(60, 30); frame = new Rectangle(0, 60 * (int)c.PlayerNumber, 60, 36);
+                    case PlayerIndex.One: healthPosition = new Vector2(140, 30); playerBoxPosition = new Vector2(60, 30); frame = new Rectangle(0, 60 * (int)c.PlayerNumber, 60, 36);
                         boxColor = new Color(players[(int)c.PlayerNumber].Color.R, players[(int)c.PlayerNumber].Color.G, players[(int)c.PlayerNumber].Color.B, TransitionAlpha);
                         break;
                     
@@ -1006,7 +984,6 @@ namespace GrandClassMelee
                 {
                     Vector2 leftHeart = new Vector2(healthPosition.X + (i % 10) * 10 + 130, healthPosition.Y + 3);
                     Rectangle leftHeartFrame = new Rectangle(0, 0, 10, 20);
-                    float fFront = 0.001f - 0.0001f * (i / 20);
                     switch (i / 10)
                     {
                         case 1: leftHeartFrame.X += 20; break;
@@ -1027,7 +1004,6 @@ namespace GrandClassMelee
                         Vector2 rightHeart = new Vector2(healthPosition.X + (i % 10) * 10 + 130, healthPosition.Y + 3);
                         Rectangle rightHeartFrame = new Rectangle(0, 0, 10, 20);
                         if (i % 10 >= 10) rightHeart.Y += 20;
-                        float fFront = 0.001f - 0.0001f * (i / 20);
                         switch (i / 10)
                         {
                             case 1: rightHeartFrame.X += 20; break;
@@ -1043,13 +1019,12 @@ namespace GrandClassMelee
 
 
                 spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.HeartFrame), new Vector2(healthPosition.X + 127, healthPosition.Y + 1), Color.White);
-                int aTimer = 0, bTimer = 0;
-                if (c.IsCastingPrimary) aTimer = c.CastTimer;
-                else bTimer = c.CastTimer;
+                int primaryCastTimer = 0, secondaryCastTimer = 0;
+                if (c.IsCastingPrimary) primaryCastTimer = c.CastTimer;
+                else secondaryCastTimer = c.CastTimer;
 
-                Vector2 vector = new Vector2(healthPosition.X + 390, healthPosition.Y + 3);
-                Rectangle cDestinationRectangle = new Rectangle((int)vector.X, (int)vector.Y, 60, 20);
-                spriteBatch.Draw(ScreenManager.blankTexture, cDestinationRectangle, null, Color.Black, 0, Vector2.Zero, SpriteEffects.None, .001f);
+                Vector2 primaryBarPosition = new Vector2(healthPosition.X + 390, healthPosition.Y + 3);
+                spriteBatch.Draw(ScreenManager.blankTexture, new Rectangle((int)primaryBarPosition.X, (int)primaryBarPosition.Y, 60, 20), null, Color.Black, 0, Vector2.Zero, SpriteEffects.None, .001f);
                 // Icon is 1-based: icon n is the 40-pixel row starting at 40 × (n - 1).
                 spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.AbilityIcons), new Vector2(healthPosition.X + 348, healthPosition.Y - 7), new Rectangle(0, 40 * (c.PrimaryAbility.Icon-1), 58, 40), Color.White);
 
@@ -1062,11 +1037,11 @@ namespace GrandClassMelee
                     // This is the cast progress in 20 segments of 3 pixels. For example, with a
                     // 2-second cast and 500 ms on CastTimer, 500 / 2000 × 20 = 5, so 15 segments
                     // are drawn. The 0.00001 keeps a zero cast time from dividing by zero.
-                    int cd = (int)(aTimer / (d.Casttime * 1000 / time + .00001) * 20);
+                    int cd = (int)(primaryCastTimer / (d.Casttime * 1000 / time + .00001) * 20);
                     if (cd > 0) cd = 20 - cd;
 
                     for (int i = 0; i < cd; i++)
-                        spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastcoolBar), new Vector2(vector.X + i * 3, vector.Y), null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, .000005f);
+                        spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastcoolBar), new Vector2(primaryBarPosition.X + i * 3, primaryBarPosition.Y), null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, .000005f);
 
                     // This is the cooldown in up to 20 segments. For example, with a 10-second
                     // cooldown and 5000 ms left, 5000 / 10000 × 19 + 1 = 10 segments. Cooldowns of
@@ -1075,19 +1050,18 @@ namespace GrandClassMelee
                     if (d.Cooldown <= .2) cd = 0;
                     if (c.CoolDownTimer1 <= 0) cd = 0;
                     for (int i = 0; i < cd; i++)
-                        spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastcoolBar), new Vector2(vector.X + i * 3, vector.Y), null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, .000004f);
+                        spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastcoolBar), new Vector2(primaryBarPosition.X + i * 3, primaryBarPosition.Y), null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, .000004f);
                     
-                    spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastbarFrame), new Rectangle((int)vector.X - 3, (int)vector.Y - 11, 66, 34), new Rectangle(0, 0, 66, 34), Color.White, 0, Vector2.Zero, SpriteEffects.None, .0000002f);
+                    spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastbarFrame), new Rectangle((int)primaryBarPosition.X - 3, (int)primaryBarPosition.Y - 11, 66, 34), new Rectangle(0, 0, 66, 34), Color.White, 0, Vector2.Zero, SpriteEffects.None, .0000002f);
                 }
-                else spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastbarFrame), new Rectangle((int)vector.X - 3, (int)vector.Y - 11, 66, 34), new Rectangle(132, 0, 66, 34), Color.White, 0, Vector2.Zero, SpriteEffects.None, .0000003f);
+                else spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastbarFrame), new Rectangle((int)primaryBarPosition.X - 3, (int)primaryBarPosition.Y - 11, 66, 34), new Rectangle(132, 0, 66, 34), Color.White, 0, Vector2.Zero, SpriteEffects.None, .0000003f);
 
-                Vector2 vector2 = new Vector2(healthPosition.X + 280, healthPosition.Y + 3);
-                Rectangle aDestinationRectangle = new Rectangle((int)vector2.X, (int)vector2.Y, 60, 20);
+                Vector2 secondaryBarPosition = new Vector2(healthPosition.X + 280, healthPosition.Y + 3);
 
                 // A secondary ability with an Icon below 1 draws no secondary slot at all.
                 if(c.SecondaryAbility.Icon>=1)
                 {
-                spriteBatch.Draw(ScreenManager.blankTexture, aDestinationRectangle, null, Color.Black, 0, Vector2.Zero, SpriteEffects.None, .001f);
+                spriteBatch.Draw(ScreenManager.blankTexture, new Rectangle((int)secondaryBarPosition.X, (int)secondaryBarPosition.Y, 60, 20), null, Color.Black, 0, Vector2.Zero, SpriteEffects.None, .001f);
                 spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.AbilityIcons), new Vector2(healthPosition.X + 238, healthPosition.Y - 7), new Rectangle(0, 40 * (c.SecondaryAbility.Icon-1), 58, 40), Color.White);
 
                 if (c.SecondaryAbility is CastableAbility)
@@ -1095,20 +1069,20 @@ namespace GrandClassMelee
                     CastableAbility d = (CastableAbility)c.SecondaryAbility;
                     int time = 1;
                     if (c.StatusList.Contains(Status.Halftime)) time = 2;
-                    int cd = (int)(bTimer / (d.Casttime * 1000 / time + .00001) * 20);
+                    int cd = (int)(secondaryCastTimer / (d.Casttime * 1000 / time + .00001) * 20);
                     if (cd > 0) cd = 20 - cd;
 
                     for (int i = 0; i < cd; i++)
-                        spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastcoolBar), new Vector2(vector2.X + i * 3, vector2.Y), null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, .00001f);
+                        spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastcoolBar), new Vector2(secondaryBarPosition.X + i * 3, secondaryBarPosition.Y), null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, .00001f);
 
                     cd = (int)(Math.Max(c.CoolDownTimer2, 0) / (d.Cooldown * 1000 / time + .00001) * 19) + 1;
                     if (d.Cooldown <= .2) cd = 0;
                     if (c.CoolDownTimer2 <= 0) cd = 0;
                     for (int i = 0; i < cd; i++)
-                        spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastcoolBar), new Vector2(vector2.X + i * 3, vector2.Y), null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, .00001f);
-                    spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastbarFrame), new Rectangle((int)vector2.X - 3, (int)vector2.Y - 11, 66, 34), new Rectangle(66, 0, 66, 34), Color.White, 0, Vector2.Zero, SpriteEffects.None, .0000002f);
+                        spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastcoolBar), new Vector2(secondaryBarPosition.X + i * 3, secondaryBarPosition.Y), null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, .00001f);
+                    spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastbarFrame), new Rectangle((int)secondaryBarPosition.X - 3, (int)secondaryBarPosition.Y - 11, 66, 34), new Rectangle(66, 0, 66, 34), Color.White, 0, Vector2.Zero, SpriteEffects.None, .0000002f);
                 }
-                else spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastbarFrame), new Rectangle((int)vector2.X - 3, (int)vector2.Y - 11, 66, 34), new Rectangle(132, 0, 66, 34), Color.White, 0, Vector2.Zero, SpriteEffects.None, .0000003f);
+                else spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.CastbarFrame), new Rectangle((int)secondaryBarPosition.X - 3, (int)secondaryBarPosition.Y - 11, 66, 34), new Rectangle(132, 0, 66, 34), Color.White, 0, Vector2.Zero, SpriteEffects.None, .0000003f);
                 }
 
                 // The job name is drawn at half scale, so subtracting a quarter of its full width
@@ -1131,9 +1105,7 @@ namespace GrandClassMelee
                 {
                     spriteBatch.Draw(ScreenManager.blankTexture, o.Rectangle, new Color(0, 0, 0, 50));
 
-                    string s = "" + o.Depth;
-
-                    spriteBatch.DrawString(ScreenManager.Font, s, o.HitPosition, Color.Black, 0f, Vector2.Zero, .5f, SpriteEffects.None, 0);
+                    spriteBatch.DrawString(ScreenManager.Font, "" + o.Depth, o.HitPosition, Color.Black, 0f, Vector2.Zero, .5f, SpriteEffects.None, 0);
                 }
             }
 
@@ -1218,27 +1190,27 @@ namespace GrandClassMelee
                     if (c is AI) continue;
                     if (c.CharacterState != CharacterState.Dead && c.CharacterState != CharacterState.Dying)
                     {
-                        int i = (int)c.PlayerNumber;
+                        PlayerIndex index = c.PlayerNumber;
 
-                        Vector2 leftVector = input.GetLeftVector((PlayerIndex)i);
+                        Vector2 leftVector = input.GetLeftVector(index);
                         bool noLooking;
-                        Direction? direction = input.GetLookingDirection((PlayerIndex)i, out noLooking);
+                        Direction? direction = input.GetLookingDirection(index, out noLooking);
                         if (direction != null) c.setNextLookingDir((Direction)direction);
 
                         // Only one action is tried per update, in this order: attack, dash,
                         // primary cast, secondary cast, move.
-                        if (input.isAttacking((PlayerIndex)i)) c.tryAttack();
-                        else if (input.isDashing((PlayerIndex)i)) c.tryDash();
-                        else if (c.PrimaryAbility.Trigger == Trigger.Active && input.isCasting1((PlayerIndex)i)) c.PrimaryAbility.BeginCasting((PlayerIndex)i, CharacterManager, true);
-                        else if (c.SecondaryAbility.Trigger == Trigger.Active && input.isCasting2((PlayerIndex)i)) c.SecondaryAbility.BeginCasting((PlayerIndex)i, CharacterManager, false);
-                        else if (input.IsMoving((PlayerIndex)i))
+                        if (input.isAttacking(index)) c.tryAttack();
+                        else if (input.isDashing(index)) c.tryDash();
+                        else if (c.PrimaryAbility.Trigger == Trigger.Active && input.isCasting1(index)) c.PrimaryAbility.BeginCasting(index, CharacterManager, true);
+                        else if (c.SecondaryAbility.Trigger == Trigger.Active && input.isCasting2(index)) c.SecondaryAbility.BeginCasting(index, CharacterManager, false);
+                        else if (input.IsMoving(index))
                         {
                             // Outside the Casting state the character always moves. While casting
                             // it moves only if the shoulder and face buttons for the ability being
                             // cast are not held; otherwise it idles.
-                            if ((!input.IsNewButtonHeldDown(Buttons.RightShoulder, (PlayerIndex)i, out player) &&
-                                (!input.IsNewButtonHeldDown(Buttons.X, (PlayerIndex)i, out player) || !c.IsCastingPrimary) &&
-                                (!input.IsNewButtonHeldDown(Buttons.LeftShoulder, (PlayerIndex)i, out player) && !input.IsNewButtonHeldDown(Buttons.Y, (PlayerIndex)i, out player) || c.IsCastingPrimary)) ||
+                            if ((!input.IsNewButtonHeldDown(Buttons.RightShoulder, index, out player) &&
+                                (!input.IsNewButtonHeldDown(Buttons.X, index, out player) || !c.IsCastingPrimary) &&
+                                (!input.IsNewButtonHeldDown(Buttons.LeftShoulder, index, out player) && !input.IsNewButtonHeldDown(Buttons.Y, index, out player) || c.IsCastingPrimary)) ||
                                 c.CharacterState != CharacterState.Casting) c.tryMove(leftVector, noLooking);
                             else c.tryIdle();
                         }
