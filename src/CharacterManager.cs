@@ -54,10 +54,10 @@ namespace GrandClassMelee
         }
 
         /// <summary>
-        /// Despite the name, this counts teams that still have a living member. A member that is
+        /// Counts the teams that still have a living member. A member that is
         /// dead but has Resurrect counts as alive. The result ranges from 0 to 4.
         /// </summary>
-        public int DeadTeamCount
+        public int LivingTeamCount
         {
             get
             {
@@ -78,7 +78,7 @@ namespace GrandClassMelee
             {
                 // The game ends when one team or none is left standing, so a draw where everyone
                 // died also ends it.
-                return DeadTeamCount <= 1;
+                return LivingTeamCount <= 1;
             }
         }
 
@@ -99,15 +99,15 @@ namespace GrandClassMelee
                         characterReturnList.Add(character.PlayerNumber);
                 }
 
-                int index = 0;
+                int winningTeam = 0;
                 foreach (PlayerIndex i in characterReturnList)
                 {
-                    index = isPlaying[(int)i];
+                    winningTeam = isPlaying[(int)i];
                 }
 
                 foreach (Character character in EveryCharacter)
                 {
-                    if (isPlaying[(int)character.PlayerNumber] != 0 && isPlaying[(int)character.PlayerNumber] == index && !characterReturnList.Contains(character.PlayerNumber))
+                    if (isPlaying[(int)character.PlayerNumber] != 0 && isPlaying[(int)character.PlayerNumber] == winningTeam && !characterReturnList.Contains(character.PlayerNumber))
                         characterReturnList.Add(character.PlayerNumber);
                 }
 

@@ -11,7 +11,7 @@ namespace GrandClassMelee
     {
         #region Field
 
-        int timePassed;
+        int timeUntilTick;
 
         int count;
 
@@ -31,7 +31,7 @@ namespace GrandClassMelee
             count = 3;
             // The first tick comes after 1000 ms and later ticks every 600 ms, so the 3 stays up
             // longer than the 2 and 1.
-            timePassed = 1000;
+            timeUntilTick = 1000;
         }
 
         public override void LoadContent()
@@ -50,10 +50,10 @@ namespace GrandClassMelee
 
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
-            timePassed -= gameTime.ElapsedGameTime.Milliseconds;
-            if (timePassed <= 0)
+            timeUntilTick -= gameTime.ElapsedGameTime.Milliseconds;
+            if (timeUntilTick <= 0)
             {
-                timePassed = 600;
+                timeUntilTick = 600;
                 count--;
                 // Count keeps falling during the exit transition, so this check stops ExitScreen
                 // being called again on later ticks.
@@ -74,15 +74,15 @@ namespace GrandClassMelee
             bgColor.A = TransitionAlpha;
             // Squaring eases the slide. At a position of 0.5 the sprite is raised 64 pixels, and
             // at 1 it is raised 256.
-            float agilePhase = (float)System.Math.Pow(TransitionPosition, 2);
+            float transitionOffset = (float)System.Math.Pow(TransitionPosition, 2);
             Vector2 position = countPosition;
             if (ScreenState == ScreenState.TransitionOn)
             {
-                position.Y -= agilePhase * 256;
+                position.Y -= transitionOffset * 256;
             }
             else
             {
-                position.Y -= agilePhase * 256;
+                position.Y -= transitionOffset * 256;
             }
 
             // A count of 0 or below, as during the exit transition, draws the wider 370 by 140
@@ -114,7 +114,7 @@ namespace GrandClassMelee
             {
                 // Select makes the next Update tick at once, skipping the rest of the current
                 // digit.
-                timePassed = 0;
+                timeUntilTick = 0;
             }
 
             base.HandleInput(input);

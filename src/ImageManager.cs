@@ -31,13 +31,13 @@ namespace GrandClassMelee
             // Each asset name is the enum member's name, and its list position is the enum's
             // integer value. The counts must match each enum's members numbered from zero upward;
             // an unnamed value gives a numeric name and fails to load.
-            for (int i = 0; i < 52; i++)
+            for (int i = 0; i < (int)EffectTexture.Count; i++)
                 effectList.Add(Content.Load<Texture2D>("Images/Effects/" + (EffectTexture)i));
-            for (int i = 0; i < 26; i++)
+            for (int i = 0; i < (int)MenuTexture.Count; i++)
                 menuList.Add(Content.Load<Texture2D>("Images/Menu/" + (MenuTexture)i));
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < (int)ProjectileTexture.Count; i++)
                 projectileList.Add(Content.Load<Texture2D>("Images/Projectiles/" + (ProjectileTexture)i));
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < (int)Weapon.Count; i++)
                 weaponList.Add(Content.Load<Texture2D>("Images/Weapons/" + (Weapon)i));
             base.Initialize();
         }

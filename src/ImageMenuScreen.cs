@@ -14,7 +14,7 @@ namespace GrandClassMelee
     {
         ContentManager content;
 
-        Texture2D[] classTree;
+        Texture2D[] images;
         String[] imageName;
 
         int currentImage;
@@ -25,7 +25,7 @@ namespace GrandClassMelee
             this.imageName = imageName;
             currentImage = 0;
 
-            classTree = new Texture2D[imageName.Length];
+            images = new Texture2D[imageName.Length];
             //transparency over time
             TransitionOnTime = TimeSpan.FromSeconds(1.0);
             TransitionOffTime = TimeSpan.FromSeconds(0.5);
@@ -39,7 +39,7 @@ namespace GrandClassMelee
             if (content == null)
                 content = new ContentManager(ScreenManager.Game.Services, "Content");
             for (int i = 0; i < imageName.Length; i++)
-                classTree[i] = content.Load<Texture2D>("Images/Menu/" + imageName[i]);
+                images[i] = content.Load<Texture2D>("Images/Menu/" + imageName[i]);
             base.LoadContent();
         }
 
@@ -58,7 +58,7 @@ namespace GrandClassMelee
             imgColor.A = TransitionAlpha;
             // Stretched to the whole viewport, whatever the picture's size. Only the alpha changes
             // during transitions.
-            spriteBatch.Draw(classTree[currentImage], screen, imgColor);
+            spriteBatch.Draw(images[currentImage], screen, imgColor);
 
             spriteBatch.End();
         }
@@ -70,19 +70,19 @@ namespace GrandClassMelee
                 // is a single picture. Select steps forward and cancel steps back. Stepping past
                 // either end exits, and the index is put back first so it stays in range for Draw.
                 // With three pictures, three selects leave while the third picture is shown.
-                if (imageName.Length > 1 && input.IsMenuRight(null, out PlayerIndex playerIndex))
+                if (imageName.Length > 1 && input.IsMenuRight(null, out _))
                 {
                     currentImage++;
                     if (currentImage >= imageName.Length)
                         currentImage--;
                 }
-                else if (imageName.Length > 1 && input.IsMenuLeft(null, out PlayerIndex playerIndex2))
+                else if (imageName.Length > 1 && input.IsMenuLeft(null, out _))
                 {
                     currentImage--;
                     if (currentImage < 0)
                         currentImage++;
                 }
-                else if (input.IsMenuSelect(null, out PlayerIndex playerIndex3))
+                else if (input.IsMenuSelect(null, out _))
                 {
                     currentImage++;
                     if (currentImage >= imageName.Length)
@@ -91,7 +91,7 @@ namespace GrandClassMelee
                         ExitScreen();
                     }
                 }
-                else if (input.IsMenuCancel(null, out PlayerIndex playerIndex4))
+                else if (input.IsMenuCancel(null, out _))
                 {
                     currentImage--;
                     if (currentImage < 0)

@@ -154,8 +154,8 @@ namespace GrandClassMelee
                         IsNewButtonPress(button, PlayerIndex.Four, out playerIndex));
             }
         }
-        /// Checks for a "menu select beginner button press. 
-        /// The controllingPlayer parameter specifies which player this.
+        /// Checks for a "menu select" new button press. 
+        /// The controllingPlayer parameter specifies which player this
         /// is checking for. If null, this will accept input from any player
         /// When a button press is detected, the output playerIndex is set to the
         /// player index that provided the input.
@@ -168,8 +168,8 @@ namespace GrandClassMelee
                    IsNewButtonPress(Buttons.Start, controllingPlayer, out playerIndex) ;
         }
 
-        /// Checks for a "menu cancel" beginner button press. 
-        /// The controllingPlayer parameter specifies which player this.
+        /// Checks for a "menu cancel" new button press. 
+        /// The controllingPlayer parameter specifies which player this
         /// is checking for. If null, this will accept input from any player
         /// When a button press is detected, the output playerIndex is set to the
         /// player index that provided the input.
@@ -181,7 +181,7 @@ namespace GrandClassMelee
         }
 
 
-        /// Checks for a "menu up beginner button press
+        /// Checks for a "menu up" new button press
 
         public bool IsMenuUp(PlayerIndex? controllingPlayer)
         {
@@ -192,7 +192,7 @@ namespace GrandClassMelee
         }
 
 
-        /// Checks for a "menu down" beginner button press.
+        /// Checks for a "menu down" new button press.
 
         public bool IsMenuDown(PlayerIndex? controllingPlayer)
         {
@@ -201,14 +201,14 @@ namespace GrandClassMelee
                    IsNewButtonPress(Buttons.LeftThumbstickDown, controllingPlayer, out playerIndex);
         }
 
-        /// Checks for a "menu left" beginner button press.
+        /// Checks for a "menu left" new button press.
 
         public bool IsMenuLeft(PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
         {
             return IsNewButtonPress(Buttons.DPadLeft, controllingPlayer, out playerIndex) ||
                    IsNewButtonPress(Buttons.LeftThumbstickLeft, controllingPlayer, out playerIndex);
         }
-        /// Checks for a "menu right" beginner button press.
+        /// Checks for a "menu right" new button press.
 
         public bool IsMenuRight(PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
         {
@@ -217,7 +217,7 @@ namespace GrandClassMelee
         }
 
 
-        /// Checks for a "pause the game" beginner button press. 
+        /// Checks for a "pause the game" new button press. 
         public bool IsPauseGame(PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
         {
             return IsNewButtonPress(Buttons.Back, controllingPlayer, out playerIndex) ||
@@ -452,7 +452,6 @@ namespace GrandClassMelee
         /// </summary>
         public bool isAttacking(PlayerIndex playerIndex)
         {
-            int index = (int)playerIndex;
             return (IsNewButtonPress(Buttons.RightTrigger, playerIndex, out playerIndex) ||
                 IsNewButtonPress(Buttons.A, playerIndex, out playerIndex));
         }
@@ -462,7 +461,6 @@ namespace GrandClassMelee
         /// </summary>
         public bool isDashing(PlayerIndex playerIndex)
         {
-            int index = (int)playerIndex;
             return (IsNewButtonPress(Buttons.LeftTrigger, playerIndex, out playerIndex) ||
                 (IsNewButtonPress(Buttons.B, playerIndex, out playerIndex)));
         }
@@ -472,7 +470,6 @@ namespace GrandClassMelee
         /// </summary>
         public bool isCasting1(PlayerIndex playerIndex)
         {
-            int index = (int)playerIndex;
             return (IsNewButtonPress(Buttons.RightShoulder, playerIndex, out playerIndex) ||
                 (IsNewButtonPress(Buttons.X, playerIndex, out playerIndex)));
         }
@@ -482,7 +479,6 @@ namespace GrandClassMelee
         /// </summary>
         public bool isCasting2(PlayerIndex playerIndex)
         {
-            int index = (int)playerIndex;
             return (IsNewButtonPress(Buttons.LeftShoulder, playerIndex, out playerIndex) ||
                 (IsNewButtonPress(Buttons.Y, playerIndex, out playerIndex)));
         }

@@ -83,11 +83,11 @@ namespace GrandClassMelee
         /// A round can be filled only once: if its list already holds jobs, the new ones are
         /// ignored, so calling again never duplicates entries.
         /// </summary>
-        public void addRound(int round, params Job[] nextJobs)
+        public void addRound(int round, params Job[] jobs)
         {
             if (GetRound(round).Count == 0)
             {
-                foreach (Job job in nextJobs)
+                foreach (Job job in jobs)
                 {
                     // Each job's image is set here when it is added, so jobs passed in need no
                     // image of their own.

@@ -39,7 +39,7 @@ namespace GrandClassMelee
         /// <summary>
         /// Minimum display timer; the next screens load only once it reaches 3000 ms.
         /// </summary>
-        int timePassed2;
+        int waitTimer;
         Texture2D image;
 
         GameScreen[] screensToLoad;
@@ -60,7 +60,7 @@ namespace GrandClassMelee
 
             //when the game is not a trial, we do not want to wait for the loadingScreen to finish.
             if (!loadingIsSlow || !screenManager.IsTrial)
-                timePassed2 = 3000;
+                waitTimer = 3000;
 
             //cannot use ImageManager because it has not been declared yet.
             image = screenManager.Game.Content.Load<Texture2D>("Images/Menu/ControlsLoading");
@@ -103,7 +103,7 @@ namespace GrandClassMelee
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
             timePassed += gameTime.ElapsedGameTime.Milliseconds;
-            timePassed2 += gameTime.ElapsedGameTime.Milliseconds;
+            waitTimer += gameTime.ElapsedGameTime.Milliseconds;
             // The checks run in ascending order, so the last threshold passed decides the text;
             // one dot is added every 100 ms and the cycle restarts after 500 ms.
             if (timePassed > 100)
@@ -122,7 +122,7 @@ namespace GrandClassMelee
             // If all the previous screens have finished transitioning
             // off, it is time to actually perform the load.
             if (otherScreensAreGone && 
-                timePassed2 >= 3000)
+                waitTimer >= 3000)
             {
                 // This screen removes itself before the targets are added, so it is never drawn
                 // again once they appear.
@@ -200,7 +200,7 @@ namespace GrandClassMelee
         {
             PlayerIndex whatever;
             if (input.IsMenuSelect(null, out whatever))
-                timePassed2 = 3000;
+                waitTimer = 3000;
             base.HandleInput(input);
         }
         #endregion

@@ -155,20 +155,9 @@ namespace GrandClassMelee
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
             // The menu entries are drawn by base.Draw after this block, on top of the title.
-            SpriteFont font = ScreenManager.Font;
-
-            // This position is computed and offset for the transition, but nothing in this method
-            // draws at it.
-            Vector2 position = new Vector2(ScreenManager.windowWidth / 2, 150 + entryHeight);
 
             // Set up the place where we want to draw the title.
             float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
-
-            // Adjust the position...  move it to the right if the screen is exiting.
-            if (ScreenState == ScreenState.TransitionOn)
-                position.X -= transitionOffset * 256;
-            else
-                position.X += transitionOffset * 512;
 
             // Draw the title.  It's in a seperate spriteBatch because we can
             // apply special effects to it.

@@ -121,8 +121,6 @@ namespace GrandClassMelee
                 color = isSelected ? new Color(242, 234, 194) : new Color(242, 234, 194);
 
             // Pulsate the size of the selected menu entry.
-            double time = gameTime.TotalGameTime.TotalSeconds;
-
             // Scale grows from 1.0 when unselected to 1.15 when fully selected, following
             // selectionFade.
             float pulsate = 1f + 0.14999999f * selectionFade;

@@ -32,7 +32,7 @@ namespace GrandClassMelee
         /// When true, a fade-out is in progress, and Update will start NextSong once the volume
         /// reaches zero.
         /// </summary>
-        private bool nextSong = false;
+        private bool fadingOut = false;
         public float MaxVolume = 1;
         private float CurrentVolume = 1;
 
@@ -54,7 +54,7 @@ namespace GrandClassMelee
         public override void Update(GameTime gameTime)
         {
 
-            if (nextSong)
+            if (fadingOut)
             {
                 // The volume drops by 0.05 per Update. From 1 it takes 20 updates to reach zero,
                 // which is about a third of a second at 60 updates per second.
@@ -67,7 +67,7 @@ namespace GrandClassMelee
                     // holds the last positive value set. On the next Update the else branch raises
                     // CurrentVolume by 0.05 toward MaxVolume, so the new song fades in.
                     MediaPlayer.Play(NextSong);
-                    nextSong = false;
+                    fadingOut = false;
                 }
             }
             else
@@ -129,13 +129,13 @@ namespace GrandClassMelee
                     if (MediaPlayer.State == MediaState.Playing)
                     {
                         NextSong = song;
-                        nextSong = song != MediaPlayer.Queue.ActiveSong;
+                        fadingOut = song != MediaPlayer.Queue.ActiveSong;
                     }
                     else
                     {
                         NextSong = song;
                         MediaPlayer.Play(song);
-                        nextSong = false;
+                        fadingOut = false;
                     }
                 }
             }
@@ -172,13 +172,13 @@ namespace GrandClassMelee
                     if (MediaPlayer.State == MediaState.Playing)
                     {
                         NextSong = song;
-                        nextSong = song != MediaPlayer.Queue.ActiveSong;
+                        fadingOut = song != MediaPlayer.Queue.ActiveSong;
                     }
                     else
                     {
                         NextSong = song;
                         MediaPlayer.Play(song);
-                        nextSong = false;
+                        fadingOut = false;
                     }
                 }
             }

@@ -63,10 +63,9 @@ namespace GrandClassMelee
             arrow = ImageManager.GetMenuTexture(MenuTexture.arrow);
 
             int roundNumber = ScreenManager.Round;
-            int startRound = ScreenManager.StartRound;
             // The JobManager is told the absolute round before the path lists are read below, so
             // GetRound and getNextJobs see this round's jobs.
-            ScreenManager.JobManager.addRound(startRound + roundNumber);
+            ScreenManager.JobManager.addRound(ScreenManager.StartRound + roundNumber);
             ContentManager content = ScreenManager.Game.Content;
             icons = content.Load<Texture2D>("Images/Menu/Icons2");
 
@@ -219,20 +218,20 @@ namespace GrandClassMelee
                             break;
                     }
 
-                    int chosenPath = 0, waiting = 0;
+                    int settled = 0, waiting = 0;
                     foreach (SelectionState state in PlayerSelectionState)
                     {
                         if (state == SelectionState.Unselected ||
                             state == SelectionState.None ||
                             state == SelectionState.Computer)
-                            chosenPath++;
+                            settled++;
                         else if (state == SelectionState.Waiting)
                             waiting++;
                     }
                     // The round starts only when every slot is either settled (Unselected, None,
                     // Computer) or Waiting, and at least one human is Waiting; a slot still in
                     // ChoosingJob, ChoosingAbility, ChoosingTeam or ChoosingPath blocks the start.
-                    if (chosenPath + waiting == 4 && waiting>=1)
+                    if (settled + waiting == 4 && waiting>=1)
                     {
 
                         for (int p = 0; p < 4; p++)
@@ -355,7 +354,7 @@ namespace GrandClassMelee
                         // Paths wrap around: stepping left from the first value goes to Dark, and
                         // stepping right past value 2 goes back to Light.
                         selectedPath[i]--;
-                        if (selectedPath[i] < 0)
+                        if (selectedPath[i] < Path.Light)
                             selectedPath[i] = Path.Dark;
                     }
                     if (PlayerSelectionState[i] == SelectionState.ChoosingJob)
@@ -393,7 +392,7 @@ namespace GrandClassMelee
                     {
                         SoundManager.PlaySound(GameSound.Move);
                         selectedPath[i]++;
-                        if ((int)selectedPath[i] > 2)
+                        if (selectedPath[i] > Path.Dark)
                             selectedPath[i] = Path.Light;
                     }
                     if (PlayerSelectionState[i] == SelectionState.ChoosingJob)
@@ -430,7 +429,6 @@ namespace GrandClassMelee
         void DrawUnselected(int playerNumber, SpriteBatch spriteBatch)
         {
             Color white = new Color(255, 255, 255, (int)TransitionAlpha);
-            SpriteFont font = ScreenManager.Font;
             Point position = Point.Zero;
             switch (playerNumber)
             {
@@ -460,10 +458,6 @@ namespace GrandClassMelee
             string message = "Choose Your Path";
             Vector2 origin = new Vector2(font.MeasureString(message).X / 2, 0);
             spriteBatch.DrawString(font, message, new Vector2(position.X + size.X / 2, position.Y), white, rotation, origin, 1.0f, SpriteEffects.None, 0);
-
-            Rectangle choice1 = new Rectangle(position.X + 21, position.Y + 60, 145, 180);
-            Rectangle choice2 = new Rectangle(position.X + 42 + 145, position.Y + 60, 145, 180);
-            Rectangle choice3 = new Rectangle(position.X + 63 + 290, position.Y + 60, 145, 180);
         }
 
         void DrawJobBox(int playerNumber, SpriteBatch spriteBatch)
@@ -499,14 +493,14 @@ namespace GrandClassMelee
             spriteBatch.DrawString(font, message2, new Vector2(position.X + 140, position.Y + 55), white, rotation, Vector2.Zero, 0.6f, SpriteEffects.None, 0);
             for (int i = 0; i < job.Stamina; i++)
             {
-                Vector2 start = new Vector2(position.X + 220 + (i % (10)) * (10), position.Y + 65);
+                Vector2 start = new Vector2(position.X + 220 + (i % 10) * 10, position.Y + 65);
                 Rectangle source = new Rectangle(0, 0, 10, 20);
                 // Each icon's draw depth is lowered by 0.0001 for every 20 points of stamina.
                 // Stamina icons are 10 px wide and ten fit in a row; the source strip moves 20 px
                 // for each group of ten and 10 px more for odd indices. For example, i = 13 draws
                 // source X = 30 at x offset 30.
                 float depth = 0.001f - 0.0001f * (i / 20);
-                switch (i / (10))
+                switch (i / 10)
                 {
                     case 1: source.X += 20; break;
                     case 2: source.X += 40; break;
@@ -520,7 +514,7 @@ namespace GrandClassMelee
             // icons. At speed 80 or below, no icon is drawn.
             for (int i = 0; i < (job.Speed - 80) / 10; i++)
             {
-                Vector2 start = new Vector2(position.X + 210 + (i % (20)) * (20), position.Y + 90);
+                Vector2 start = new Vector2(position.X + 210 + (i % 20) * 20, position.Y + 90);
                 Rectangle source = new Rectangle(40, 60, 20, 20);
                 spriteBatch.Draw(ImageManager.GetMenuTexture(MenuTexture.icons2), start, source, white);
             }
@@ -694,9 +688,9 @@ namespace GrandClassMelee
                 nextJobs[playerNumber] = getPath(selectedPath[playerNumber]).GetRound(ScreenManager.Round + ScreenManager.StartRound);
             Job job = nextJobs[playerNumber].ElementAt(selectedJob[playerNumber]);
 
-            string team = "Choose your team";
-            Vector2 origin = new Vector2(font.MeasureString(team).X / 2, 0);
-            spriteBatch.DrawString(font, team, new Vector2(position.X + size.X / 2, position.Y + 15), white, rotation, origin, 0.8f, SpriteEffects.None, 0);
+            string message = "Choose your team";
+            Vector2 origin = new Vector2(font.MeasureString(message).X / 2, 0);
+            spriteBatch.DrawString(font, message, new Vector2(position.X + size.X / 2, position.Y + 15), white, rotation, origin, 0.8f, SpriteEffects.None, 0);
 
             switch (selectedTeam[playerNumber])
             {
@@ -754,7 +748,6 @@ namespace GrandClassMelee
             else
                 message2 += "\n";
 
-            Vector2 textSize = font.MeasureString(message2) * 0.6f;
             spriteBatch.DrawString(font, message2, new Vector2(position.X + this.size.X / 2 - 160, position.Y + 100), white, rotation, origin, 0.6f, SpriteEffects.None, 0);
         }
 
@@ -788,7 +781,6 @@ namespace GrandClassMelee
             Vector2 origin = new Vector2(font.MeasureString(computerNum).X / 2, 0);
             spriteBatch.DrawString(font, computerNum, new Vector2(position.X + size.X / 2, position.Y + 15), white, rotation, origin, 0.8f, SpriteEffects.None, 0);
 
-            Vector2 textSize = font.MeasureString(message2) * 0.6f;
             spriteBatch.DrawString(font, message2, new Vector2(position.X + this.size.X / 2 - 160, position.Y + 100), white, rotation, origin, 0.6f, SpriteEffects.None, 0);
         }
 

@@ -98,27 +98,27 @@ namespace GrandClassMelee
             // Squaring the transition position eases the slide, e.g. a position of 0.5 moves the
             // pieces only a quarter of the full offset.
             float adj = (float)Math.Pow(TransitionPosition, 2);
-            Vector2 Player_one_and_two_position = playerPosition;
-            Vector2 num = numberPosition;
+            Vector2 labelPosition = playerPosition;
+            Vector2 number = numberPosition;
             // A shared win draws a wider label, so the number is pulled 150 pixels left to make
             // room.
             if (winner.Count > 1)
-                num.X -= 150;
+                number.X -= 150;
             Vector2 wins = winsPosition;
             Vector2 tie = tiePosition;
             // Pieces slide in horizontally when appearing and scatter in different directions when
             // leaving.
             if (ScreenState == ScreenState.TransitionOn)
             {
-                Player_one_and_two_position.X -= adj * 256;
-                num.X += adj * 512;
+                labelPosition.X -= adj * 256;
+                number.X += adj * 512;
                 wins.X += adj * 256;
                 tie.X += adj * 512;
             }
             else
             {
-                Player_one_and_two_position.X += adj * 512;
-                num.Y -= adj * 512;
+                labelPosition.X += adj * 512;
+                number.Y -= adj * 512;
                 wins.Y += adj * 512;
                 tie.X -= adj * 512;
             }
@@ -126,18 +126,18 @@ namespace GrandClassMelee
             {
                 if (winner.Count > 1)
                 {
-                    spriteBatch.Draw(winningScreen, Player_one_and_two_position, new Rectangle(490, 0, 340, 140), color);
+                    spriteBatch.Draw(winningScreen, labelPosition, new Rectangle(490, 0, 340, 140), color);
                     // For a shared win, the label is chosen from the first winner's isPlaying
                     // value, and values outside 1 to 4 draw no label.
                     Rectangle? label = TeamLabel(CharacterManager.isPlaying[(int)winner[0]]);
-                    if (label != null) spriteBatch.Draw(winningScreen, num, label.Value, color);
+                    if (label != null) spriteBatch.Draw(winningScreen, number, label.Value, color);
                 }
                 else
                 {
-                    spriteBatch.Draw(winningScreen, Player_one_and_two_position, new Rectangle(0, 0, 490, 140), color);
+                    spriteBatch.Draw(winningScreen, labelPosition, new Rectangle(0, 0, 490, 140), color);
                     // The single-winner number is picked from a row of 108-pixel cells, one per
                     // PlayerIndex value.
-                    spriteBatch.Draw(winningScreen, num, new Rectangle(108 * (int)winner[0], 141, 108, 140), color);
+                    spriteBatch.Draw(winningScreen, number, new Rectangle(108 * (int)winner[0], 141, 108, 140), color);
                 }
                 spriteBatch.Draw(winningScreen, wins, new Rectangle(0, 423, 390, 140), color);
             }

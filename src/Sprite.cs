@@ -191,10 +191,10 @@ namespace GrandClassMelee
                     case Direction.down:
                         return new Rectangle((int)Position.X - 12, (int)Position.Y + 12, 42, 30);
                     case Direction.left:
-                        ///left
+                        // left
                         return new Rectangle((int)Position.X - 40, (int)Position.Y, 32, 42);
                     case Direction.right:
-                        ///right
+                        // right
                         return new Rectangle((int)Position.X + 10, (int)Position.Y - 30, 32, 42);
                     case Direction.up:
                         return new Rectangle((int)Position.X -30, (int)Position.Y - 40, 42, 36);
@@ -241,7 +241,6 @@ namespace GrandClassMelee
         public WeaponSprite(Texture2D textureImage, Point frameSize, int sheetSize)
             : base(textureImage, frameSize, sheetSize)
         {
-            ;
         }
 
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch, float depth, bool isParry)

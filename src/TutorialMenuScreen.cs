@@ -119,13 +119,6 @@ namespace GrandClassMelee
 
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            SpriteFont titleFont = this.ScreenManager.Font;
-
-            Vector2 buttonPosition;
-
-            buttonPosition = new Vector2(this.ScreenManager.windowWidth/2, 150 + entryHeight);
-
-
             // A separate batch so the overlay is finished before base.Draw draws the entries on
             // top of it. NonPremultiplied treats the tint's alpha as straight alpha.
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);

@@ -127,10 +127,10 @@ namespace GrandClassMelee
             }
             else if (winningTeam > 0)
             {
-                Vector2 num = numberPosition;
-                num.X -= 150;
+                Vector2 teamLabelPosition = numberPosition;
+                teamLabelPosition.X -= 150;
                 spriteBatch.Draw(winningScreen, playerPosition, new Rectangle(490, 0, 340, 140), color);
-                spriteBatch.Draw(winningScreen, num, ScoringScreen.TeamLabel(winningTeam).Value, color);
+                spriteBatch.Draw(winningScreen, teamLabelPosition, ScoringScreen.TeamLabel(winningTeam).Value, color);
                 spriteBatch.Draw(winningScreen, winsPosition, new Rectangle(0, 423, 390, 140), color);
             }
             else

@@ -249,7 +249,7 @@ namespace GrandClassMelee.Tests
                 Join(run, PlayerIndex.One, 0);
                 Character two = Join(run, PlayerIndex.Two, 1);
                 CharacterManager characters = run.Characters;
-                Assert.Equal(2, characters.DeadTeamCount);
+                Assert.Equal(2, characters.LivingTeamCount);
                 Assert.False(characters.GameOver);
 
                 // A blow as heavy as its health.
@@ -260,7 +260,7 @@ namespace GrandClassMelee.Tests
                 Assert.Equal(CharacterState.Dying, two.CharacterState);
                 Assert.False(two.MoveAvailable);
                 // Dying still stands for the team.
-                Assert.Equal(2, characters.DeadTeamCount);
+                Assert.Equal(2, characters.LivingTeamCount);
                 Assert.False(characters.GameOver);
 
                 // The death animation plays once over the sheet's four frames, then the body lies.
@@ -274,7 +274,7 @@ namespace GrandClassMelee.Tests
                 }
                 Assert.Equal(4 * (two.PlayerSprite.millisecondsPerFrame / 16 + 1), frames);
                 Assert.Equal(CharacterState.Dead, two.CharacterState);
-                Assert.Equal(1, characters.DeadTeamCount);
+                Assert.Equal(1, characters.LivingTeamCount);
                 Assert.True(characters.GameOver);
 
                 // A corpse takes no more hits and stays dead.
