@@ -248,9 +248,9 @@ namespace GrandClassMelee
                     if (foliage.isOffscreen) foliageToDelete.Add(foliage);
                 }
 
-                foreach (Foliage l in foliageToDelete)
+                foreach (Foliage foliage in foliageToDelete)
                 {
-                    Foliage.Remove(l);
+                    Foliage.Remove(foliage);
                 }
 
                 List<Effect> effectsToDelete = new List<Effect>();
